@@ -1,0 +1,20 @@
+using GlobalEnums;
+using UnityEngine;
+using UnityEngine.UI;
+
+
+namespace GlobalEnums
+{
+	/// <summary>
+	/// Alphabetical is 0, so unset enumSorting values default to it.
+	/// </summary>
+	public enum enumSorting{
+		Alphabetical,
+	    MostPlayed,
+		Randoms,
+		BestTime,
+		Stars,
+		LastPlayed
+	}
+
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using Facebook.MiniJSON;
+using UnityEngine.UI;
+using Facebook;
+
+/// <summary>
+/// Values are implicit ints; reordering shifts what Unity serialized.
+/// </summary>
+public enum enumFacebookUIButton
+{
+    CloseMessage, CloseLeaderboard,
+    Invite, Login,
+    showMessage, showScores, ClosePermission, BtnPermission, ShowPermission
+}
