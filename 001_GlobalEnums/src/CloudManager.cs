@@ -217,6 +217,7 @@ public class CloudManager : MonoBehaviour
 		dataStr += GlobalVariables.instance.score.val;
 
 		byte[] array = Encoding.Unicode.GetBytes(dataStr);
+		AndroidPlugin.GameServices.AppState.update(0, array);
 		string desc = TextManager.translate["app_name"] + ": " + TextManager.translate["res_nb_finished"] + " " + nbTablesFinished;
 
 		if(texturePromo != null)

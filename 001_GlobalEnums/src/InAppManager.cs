@@ -61,7 +61,7 @@ public class InAppManager : MonoBehaviour
 				GameObject.Find("Home").GetComponent<MainHome>().SetBuy();
 				GameObject.Find("Home").GetComponent<MainHome>().DisplayToaster();
 			} else if(Application.loadedLevelName == "Game")
-			    GameObject.Find("GameRoot").GetComponent<GameOrientationManager>().ReSetUIs();
+			    GameObject.Find("GameRoot").GetComponent<GameOrientationManager>().ReSetUIs(true);
 				break;
 			default:
 			    Debug.Log ("WRONGINAPPNAME");

@@ -9,7 +9,6 @@ using Ionic.Zlib;
 
 using Nix.Text;
 
-using Nix.Text.Json;
 using Nix.Maths;
 
 /// <summary>

@@ -347,13 +347,17 @@ public class MainScript : MonoBehaviour
 		
 		//Initialisation des préférences
 		NGUISettings.SetActive(true);
+		bool[] wasActive = new bool[NGUISettings.transform.childCount];
 		for(int i = 0; i < NGUISettings.transform.childCount; ++i)
+		{
+			wasActive[i] = NGUISettings.transform.GetChild(i).gameObject.activeSelf;
 			NGUISettings.transform.GetChild(i).gameObject.SetActive(true);
+		}
 		
 		GetComponent<SettingsScript>().InitGame();
 		
 		for(int i = 0; i < NGUISettings.transform.childCount; ++i)
-			NGUISettings.transform.GetChild(i).gameObject.SetActive(false);
+			NGUISettings.transform.GetChild(i).gameObject.SetActive(wasActive[i]);
 		NGUISettings.SetActive(false);
 		
 		
@@ -452,7 +456,7 @@ public class MainScript : MonoBehaviour
 				float x = p.GetComponent<TileScript>().coord.x;
 				float y = p.GetComponent<TileScript>().coord.y;
 				float z = p.GetComponent<TileScript>().coord.z;
-				p.transform.localPosition = new Vector3(x, -y, -z);
+				p.transform.localPosition = new Vector3(x - z*1.2f, -y + z*1.2f, -z);
 			}
 		}
 
@@ -1474,7 +1478,8 @@ public class MainScript : MonoBehaviour
 		GrayTiles();
 		useShuffle = true;
 		
-		AvailableShuffles--;
+		if(trycount == 0)
+			AvailableShuffles--;
 		if(AvailableShuffles <= 0)
 		{
 			for(int i = 0; i < shuffleButton.Length; ++i) {

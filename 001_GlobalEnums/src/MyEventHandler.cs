@@ -1,7 +1,5 @@
 using UnityEngine;
 using AndroidPlugin;
-using Holoville.HOTween;
-using GooglePlayGames.BasicApi.Events;
 
 public class MyEventHandler : EventHandler {
 	

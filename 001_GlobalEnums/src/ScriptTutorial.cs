@@ -156,6 +156,10 @@ public class ScriptTutorial : MonoBehaviour {
 		//resetting all variables
 		currentTime = 0;
 		finished = false;
+		paused = false;
+		if(pieces != null)
+			foreach(GameObject p in pieces)
+				Destroy(p);
 		otherUIOpen = false;
 		pausedGUI.SetActive(false);
 		finishedGUI.SetActive(false);

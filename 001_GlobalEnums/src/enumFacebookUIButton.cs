@@ -1,7 +1,4 @@
 using UnityEngine;
-using Facebook.MiniJSON;
-using UnityEngine.UI;
-using Facebook;
 
 /// <summary>
 /// Values are implicit ints; reordering shifts what Unity serialized.

@@ -1,7 +1,5 @@
 using Ionic.Zlib;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
-using UnityEngine.UI;
 
 namespace GlobalEnums
 {

@@ -1,6 +1,5 @@
 using GlobalEnums;
 using UnityEngine;
-using UnityEngine.UI;
 
 
 namespace GlobalEnums

@@ -1,7 +1,5 @@
 using Ionic.Zlib;
 using UnityEngine;
-using UnityEngine.UI;
-using UnityEngine.SocialPlatforms;
 using System.Security.Cryptography;
 
 namespace GlobalEnums

@@ -1,0 +1,24 @@
+// Stand-in for NGUI's UIAtlas and UISpriteData: an atlas here holds only its sprites' names (no art).
+using System.Collections.Generic;
+using UnityEngine;
+
+[System.Serializable]
+public class UISpriteData
+{
+	public string name = "Sprite";
+}
+
+public class UIAtlas : MonoBehaviour
+{
+	[SerializeField] List<UISpriteData> mSprites = new List<UISpriteData>();
+
+	public List<UISpriteData> spriteList { get { return mSprites; } set { mSprites = value ?? new List<UISpriteData>(); } }
+
+	public UISpriteData GetSprite (string name)
+	{
+		if (string.IsNullOrEmpty(name)) return null;
+		foreach (UISpriteData s in mSprites) if (s != null && s.name == name) return s;
+		return null;
+	}
+
+}

@@ -1,0 +1,9 @@
+// Stand-in for NGUI's UITexture: a widget drawing a whole texture.
+using UnityEngine;
+
+public class UITexture : UIWidget
+{
+	[SerializeField] Texture mTexture;
+
+	public Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
+}

@@ -1,0 +1,55 @@
+// Stand-in for Unity's Time, Input, KeyCode and Screen (UnityEngine): values the host sets through
+// EngineHost (fixed frame step, keys pressed, screen size).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class Time
+	{
+		internal static float s_Time, s_DeltaTime, s_Realtime;
+		internal static int s_FrameCount;
+
+		public static float time => s_Time;
+		public static float deltaTime => s_DeltaTime;
+		public static float realtimeSinceStartup => s_Realtime;
+		public static int frameCount => s_FrameCount;
+		public static float timeScale { get; set; } = 1f;
+	}
+
+	public enum KeyCode
+	{
+		None = 0,
+		Backspace = 8,
+		Tab = 9,
+		Return = 13,
+		Escape = 27,
+		Space = 32,
+		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		UpArrow = 273,
+		DownArrow = 274,
+		RightArrow = 275,
+		LeftArrow = 276,
+		Menu = 319,
+	}
+
+	public static class Input
+	{
+		internal static readonly HashSet<KeyCode> s_Pressed = new HashSet<KeyCode>();   // for the next frame
+		internal static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();      // this frame
+
+		// A key pressed through EngineHost.PressKey is down, and held, for one frame.
+		public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
+		public static bool GetKey(KeyCode key) => s_Down.Contains(key);
+	}
+
+	public static class Screen
+	{
+		internal static int s_Width = 1280, s_Height = 720;
+		internal static float s_Dpi = 160f;
+
+		public static int width => s_Width;
+		public static int height => s_Height;
+		public static float dpi => s_Dpi;
+	}
+}
