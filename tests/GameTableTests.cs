@@ -193,41 +193,49 @@ public class GameTableTests : IDisposable
 		Assert.False(FXManager.instance.AnimPlaying);
 		Assert.False(a.gameObject.activeSelf || b.gameObject.activeSelf);
 		Assert.Equal(Vector3.one, a.transform.localScale);
-		MethodCount(Main, out int matches);
-		Assert.Equal(matches.ToString(), Main.matcheLabels[0].text);
+		Assert.Equal(FreePairs().ToString(), Main.matcheLabels[0].text);
 	}
 
-	/// <summary>The free pairs the table offers now (what hasMatch counts).</summary>
-	static void MethodCount(MainScript ms, out int matches)
+	/// <summary>The matches the table offers now, counted as hasMatch does: each free tile whose
+	/// id (flowers and seasons as one id each) an earlier free tile has.</summary>
+	static int FreePairs()
 	{
-		ms.hasMatch();
-		matches = int.Parse(ms.matcheLabels[0].text);
+		Func<int, int> group = id => id >= 30 && id < 34 ? 1000 : (id >= 34 && id < 38 ? 1001 : id);
+		return Tiles.Where(t => t.gameObject.activeSelf && t.isFree()).GroupBy(t => group(t.TileID)).Sum(g => g.Count() - 1);
 	}
 
 	[Fact]
-	public void OrientationChangeRefitsTheCameraWhichZoomsAndPans()
+	public void CameraFitsZoomsPansAndFollowsTheOrientation()
 	{
 		StartGame("Dragon");
-		EngineHost.SetScreen(720, 1280, 320);
-		EngineHost.Run(0.5f);
 		GameOrientationManager om = Main.GetComponent<GameOrientationManager>();
-		Assert.True(om.GUIFeedbackPortrait.activeSelf);
-		Assert.False(om.GUIFeedbackLandscape.activeSelf);
-		// portrait: the whole width of the table in view
-		float fitted = Camera.main.orthographicSize;
-		Assert.Equal(fitted, Main.minZoomPortrait);
-		Vector3[] corners = NGUITools.GetWorldCorners(Camera.main);
-		Assert.True(Tiles.All(t => t.transform.position.x > corners[0].x && t.transform.position.x < corners[2].x));
+		foreach (bool portrait in new[] { false, true })
+		{
+			if (portrait)
+			{
+				EngineHost.SetScreen(720, 1280, 320);
+				EngineHost.Run(0.5f);
+				Assert.True(om.GUIFeedbackPortrait.activeSelf && !om.GUIFeedbackLandscape.activeSelf);
+			}
+			float fitted = Camera.main.orthographicSize;
+			Assert.Equal(fitted, portrait ? Main.minZoomPortrait : Main.minZoomLandscape);
+			Vector3[] corners = NGUITools.GetWorldCorners(Camera.main);
+			if (portrait)
+				Assert.True(Tiles.All(t => t.transform.position.x > corners[0].x && t.transform.position.x < corners[2].x));
+			else
+				Assert.True(Tiles.All(t => t.transform.position.y < corners[2].y));
 
-		FingerGestures.Pinch(4f);
-		EngineHost.Frame();
-		Assert.Equal(fitted - 4f * Main.zoomSpeed, Camera.main.orthographicSize, 3);
-		FingerGestures.Drag(new Vector2(-50, 0));
-		EngineHost.Frame();
-		Assert.True(Camera.main.transform.position.x > 0);
-		FingerGestures.Pinch(-100f);
-		EngineHost.Frame();
-		Assert.Equal(fitted, Camera.main.orthographicSize);
+			FingerGestures.Pinch(4f);
+			EngineHost.Frame();
+			Assert.Equal(fitted - 4f * Main.zoomSpeed, Camera.main.orthographicSize, 3);
+			Vector3 at = Camera.main.transform.position;
+			FingerGestures.Drag(new Vector2(-50, portrait ? 0 : 50));
+			EngineHost.Frame();
+			Assert.NotEqual(at, Camera.main.transform.position);
+			FingerGestures.Pinch(-100f);
+			EngineHost.Frame();
+			Assert.Equal(fitted, Camera.main.orthographicSize);
+		}
 	}
 
 	// ---- job 6: hint, shuffle, back ----
@@ -350,13 +358,15 @@ public class GameTableTests : IDisposable
 		Assert.True(Tiles.All(t => t.gameObject.activeSelf));
 		Assert.Equal(dealt, Tiles.Select(t => t.TileID).ToList());
 
-		// restart: a new deal of the same table
+		// restart: a new deal of the same table, the same time for the third star
+		float starTime = Main.maxTimeEasy;
 		Click("PauseBackground");
 		RunUntil(() => Main.NGUIPause.activeSelf && !Main.TW_Pause[0].isActiveAndEnabled);
 		Click("RestartGame");
 		EngineHost.Run(0.5f);
 		Assert.Equal(36, MainScript.pieces.Count(p => p != null && p.activeSelf));
 		Assert.False(Main.NGUIPause.activeSelf);
+		Assert.Equal(starTime, Main.maxTimeEasy);
 
 		Click("PauseBackground");
 		RunUntil(() => Main.NGUIPause.activeSelf && !Main.TW_Pause[0].isActiveAndEnabled);
@@ -428,6 +438,35 @@ public class GameTableTests : IDisposable
 
 		Click("CloseSettings");
 		RunUntil(() => !Main.NGUISettings.activeSelf);
+	}
+
+	[Fact]
+	public void SettingsAtHomeChangeSeasonTileStyleAndMusic()
+	{
+		TestKit.Load("Home");
+		G.firstTuto.val = false;
+		MainHome home = GameObject.Find("Home").GetComponent<MainHome>();
+		SettingsScript settings = home.GetComponent<SettingsScript>();
+		RunUntil(() => !home.playingAnim);
+		Click("Settings");
+		RunUntil(() => home.SettingsUI.activeSelf && !home.playingAnim);
+
+		Click("BackgroundSummer");
+		Assert.Equal(GlobalVariables.Season.Summer, G.season.val);
+		Assert.Equal(G.Backgrounds[1].GetComponent<UITexture>().mainTexture, settings.background.mainTexture);
+		Assert.All(settings.backgroundItems, b => Assert.Equal(b.season == GlobalVariables.Season.Summer, b.Hightlight.activeSelf));
+
+		Click("TileStyle3");
+		Assert.Equal(2, G.tileAtlasIndex.val);
+		Assert.All(settings.tileItems, t => Assert.Equal(t.id == 2, t.higlight.activeSelf));
+
+		Assert.True(SoundManager.Instance.musicSource.isPlaying);
+		Click("MusicToggle");
+		Assert.False(G.PlayMusic.val);
+		Assert.False(SoundManager.Instance.musicSource.isPlaying);
+		Assert.All(settings.musicToggles, t => Assert.False(t.value));
+		Click("MusicToggle");
+		Assert.True(SoundManager.Instance.musicSource.isPlaying);
 	}
 
 	// ---- the rules ----

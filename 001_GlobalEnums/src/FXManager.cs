@@ -87,8 +87,7 @@ public class FXManager : MonoBehaviour
 		{
 			if(!StillMoving(ta) || !StillMoving(tb))
 			{
-				a.transform.localScale = Vector3.one;
-				b.transform.localScale = Vector3.one;
+				Unscale(a, b);
 				pairsMoving--;
 				yield break;
 			}
@@ -102,8 +101,7 @@ public class FXManager : MonoBehaviour
 			yield return null;
 		}
 
-		a.transform.localScale = Vector3.one;
-		b.transform.localScale = Vector3.one;
+		Unscale(a, b);
 		if(StillMoving(ta) && StillMoving(tb))
 		{
 			a.SetActive(false);
@@ -123,6 +121,14 @@ public class FXManager : MonoBehaviour
 	static bool StillMoving(TileScript t)
 	{
 		return t != null && t.moving && t.gameObject.activeSelf;
+	}
+
+	static void Unscale(GameObject a, GameObject b)
+	{
+		if(a != null)
+			a.transform.localScale = Vector3.one;
+		if(b != null)
+			b.transform.localScale = Vector3.one;
 	}
 
 	/// <summary>The pair brought back by Back pops in.</summary>

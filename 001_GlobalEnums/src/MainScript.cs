@@ -17,6 +17,7 @@ public class MainScript : MonoBehaviour
 	public float maxTimeEasy = 120f;		//Temps maximum pour l'étoile en facile
 	public float maxTimeMedium = 180f;		//Temps maximum pour l'étoile en moyen
 	public float maxTimeHard = 210f;		//Temps maximum pour l'étoile en difficile
+	float timeMargin;						//marge déjà ajoutée aux temps maximum pour la taille du plateau
 	
 	[Header("Pieces")]
 	public GameObject gameTable;			//Représente le plateau de jeu où sont disposé les tuiles
@@ -300,7 +301,7 @@ public class MainScript : MonoBehaviour
 		}
 		
 		xmin = leftTile.transform.position.x - leftTile.GetComponent<Collider>().bounds.size.x;
-		ymin = downTile.transform.position.y - downTile.GetComponent<Collider>().bounds.size.y;
+		ymin = -(downTile.transform.position.y - downTile.GetComponent<Collider>().bounds.size.y);
 		xmax = rightTile.transform.position.x + rightTile.GetComponent<Collider>().bounds.size.x;
 		ymax = (upTile.transform.position.y + upTile.GetComponent<Collider>().bounds.size.y)/2;
 		ymax *= ((GlobalVariables.instance.RemoveAdd.val)?1:1.5f);
@@ -322,9 +323,10 @@ public class MainScript : MonoBehaviour
 				break;
 		}
 		
-		maxTimeEasy += margin;
-		maxTimeMedium += margin;
-		maxTimeHard += margin;
+		maxTimeEasy += margin - timeMargin;
+		maxTimeMedium += margin - timeMargin;
+		maxTimeHard += margin - timeMargin;
+		timeMargin = margin;
 		
 		//Lancement du shuffle
 		shuffle ();

@@ -88,12 +88,14 @@ public class SettingsScript : MonoBehaviour
 			item.higlight.SetActive(item.id == GlobalVariables.instance.tileAtlasIndex.val);
 	}
 
-	/// <summary>Highlights the chosen background item (the season is already stored by the button).</summary>
+	/// <summary>Highlights the chosen background item, in both orientations' copies, and shows its background.</summary>
 	public void SetBackgroundSelection(GameObject selected)
 	{
-		UpdateBackground();
+		GlobalVariables.Season season = selected.GetComponent<BackgroundSelectionner>().season;
 		foreach(BackgroundSelectionner b in backgroundItems)
-			b.Hightlight.SetActive(b.gameObject == selected);
+			b.Hightlight.SetActive(b.season == season);
+		if(background != null)
+			background.mainTexture = selected.GetComponent<BackgroundSelectionner>().background.GetComponent<UITexture>().mainTexture;
 	}
 
 	/// <summary>Every tile of the table takes a background of the new season.</summary>
