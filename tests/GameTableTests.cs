@@ -46,22 +46,8 @@ public class GameTableTests : IDisposable
 		G.UseEffects.val = effects;
 		G.showAskForRate.val = false;
 		TestKit.Load("Game");
-		RunUntil(() => !Main.TW_Pause[0].isActiveAndEnabled && !FXManager.instance.AnimPlaying);
+		TestKit.RunUntil(() => !Main.TW_Pause[0].isActiveAndEnabled && !FXManager.instance.AnimPlaying);
 		return Main;
-	}
-
-	static void RunUntil(Func<bool> done, float seconds = 10f)
-	{
-		for (float t = 0; t < seconds && !done(); t += EngineHost.FrameTime)
-			EngineHost.Frame();
-		Assert.True(done(), "condition not met in time");
-	}
-
-	static void Click(string name)
-	{
-		GameObject go = Commands.FindTarget(name);
-		Assert.True(go != null && UICamera.Click(go), name + " not clickable");
-		EngineHost.Frame();
 	}
 
 	static void Click(TileScript t)
@@ -130,9 +116,15 @@ public class GameTableTests : IDisposable
 	{
 		MainScript ms = StartGame("Bridge", effects: effects);
 		Assert.Equal(36, MainScript.pieces.Length);
+		AndroidDevice.Device.Log.Clear();
 		foreach (int[] pair in DealSolvable())
 			PlayPair(pair);
-		RunUntil(() => Main.NGUIWin.activeSelf);
+		TestKit.RunUntil(() => Main.NGUIWin.activeSelf);
+		// achievements, cloud save and score reach the device's game services (signed out here: it drops them)
+		Assert.Contains("games: not signed in, unlock achievement com.renrivan.game.Mahjong3.Easywinner dropped", AndroidDevice.Device.Log);
+		Assert.Contains("games: not signed in, cloud state #0 save dropped", AndroidDevice.Device.Log);
+		Assert.Equal(1, G.score.val);
+		Assert.Contains("games: not signed in, score 1 to YOUR_LEADERBOARD_ID dropped", AndroidDevice.Device.Log);
 
 		Assert.True(Tiles.All(t => !t.gameObject.activeSelf));
 		Assert.True(G.finishedTables["Bridge"]);
@@ -167,14 +159,14 @@ public class GameTableTests : IDisposable
 
 		// the gray switch shows every tile plain
 		GameOrientationManager om = Main.GetComponent<GameOrientationManager>();
-		Click("OpenToolBar");
+		TestKit.Click("OpenToolBar");
 		EngineHost.Run(0.6f);
 		Assert.True(om.GUIBaseLandscape.activeSelf && !om.GUIButtonLandscape.activeSelf);
-		Click("SwitchGrayBackground");
+		TestKit.Click("SwitchGrayBackground");
 		Assert.Equal(Color.white, blocked.background.color);
 
 		// the toolbar slides away behind its open button
-		Click("CloseToolBarBackground");
+		TestKit.Click("CloseToolBarBackground");
 		EngineHost.Run(0.7f);
 		Assert.True(!om.GUIBaseLandscape.activeSelf && om.GUIButtonLandscape.activeSelf);
 	}
@@ -245,18 +237,20 @@ public class GameTableTests : IDisposable
 	{
 		StartGame("Square");
 		List<int[]> order = DealSolvable();
+		Vector3[] place = Tiles.Select(t => t.transform.localPosition).ToArray();
 		for (int k = 0; k < 4; k++)
 			PlayPair(order[k]);
-		Click("OpenToolBar");
+		TestKit.Click("OpenToolBar");
 		EngineHost.Run(0.6f);
 		for (int k = 3; k >= 1; k--)
 		{
-			Click("GameBackBackground");
-			RunUntil(() => Main.NGUIAskBack.activeSelf && !Main.TW_AskBack[0].isActiveAndEnabled);
+			TestKit.Click("GameBackBackground");
+			TestKit.RunUntil(() => Main.NGUIAskBack.activeSelf && !Main.TW_AskBack[0].isActiveAndEnabled);
 			Assert.Contains((k).ToString(), Main.LabelBackLefts[0].text);
-			Click("BackYes");
-			RunUntil(() => !Main.NGUIAskBack.activeSelf);
+			TestKit.Click("BackYes");
+			TestKit.RunUntil(() => !Main.NGUIAskBack.activeSelf);
 			Assert.True(Tile(order[k][0]).gameObject.activeSelf && Tile(order[k][1]).gameObject.activeSelf);
+			Assert.Equal(place[order[k][0]], Tile(order[k][0]).transform.localPosition);
 			Assert.False(Tile(order[k - 1][0]).gameObject.activeSelf);
 			Assert.Equal((k - 1).ToString(), Main.backLabel[0].text);
 		}
@@ -271,14 +265,14 @@ public class GameTableTests : IDisposable
 	{
 		StartGame("Pyramid");
 		DealSolvable();
-		Click("OpenToolBar");
+		TestKit.Click("OpenToolBar");
 		EngineHost.Run(0.6f);
 		for (int k = 3; k >= 1; k--)
 		{
-			Click("AskHintBackground");
-			RunUntil(() => Main.NGUIAskHint.activeSelf && !Main.TW_AskHint[0].isActiveAndEnabled);
-			Click("HintYes");
-			RunUntil(() => !Main.NGUIAskHint.activeSelf);
+			TestKit.Click("AskHintBackground");
+			TestKit.RunUntil(() => Main.NGUIAskHint.activeSelf && !Main.TW_AskHint[0].isActiveAndEnabled);
+			TestKit.Click("HintYes");
+			TestKit.RunUntil(() => !Main.NGUIAskHint.activeSelf);
 			List<TileScript> hinted = Tiles.Where(t => t.background.color == new Color(0.78431374f, 1, 1)).ToList();
 			Assert.Equal(2, hinted.Count);
 			Assert.True(hinted[0].equal(hinted[1]) && hinted.All(t => t.isFree()));
@@ -295,14 +289,14 @@ public class GameTableTests : IDisposable
 	{
 		StartGame("Fortress");
 		List<int> before = Tiles.Select(t => t.TileID).OrderBy(i => i).ToList();
-		Click("OpenToolBar");
+		TestKit.Click("OpenToolBar");
 		EngineHost.Run(0.6f);
 		for (int k = 3; k >= 1; k--)
 		{
-			Click("AskShuffleBackground");
-			RunUntil(() => Main.NGUIAskShuffle.activeSelf && !Main.TW_AskReshuffle[0].isActiveAndEnabled);
-			Click("ShuffleYes");
-			RunUntil(() => !Main.NGUIAskShuffle.activeSelf);
+			TestKit.Click("AskShuffleBackground");
+			TestKit.RunUntil(() => Main.NGUIAskShuffle.activeSelf && !Main.TW_AskReshuffle[0].isActiveAndEnabled);
+			TestKit.Click("ShuffleYes");
+			TestKit.RunUntil(() => !Main.NGUIAskShuffle.activeSelf);
 			Assert.Equal(before, Tiles.Select(t => t.TileID).OrderBy(i => i).ToList());
 			Assert.Equal((k - 1).ToString(), Main.shuffleLabel[0].text);
 		}
@@ -310,14 +304,27 @@ public class GameTableTests : IDisposable
 	}
 
 	[Fact]
+	public void ShuffleRetriesUntilAMatchSpendOneShuffle()
+	{
+		StartGame("Pyramid");
+		// two tiles left, one on the other: no deal of them has a match, so reshuffleNow retries
+		TileScript under = Tiles.First(t => t.coord.d[4].file.Length > 0);
+		TileScript top = Tile(under.coord.d[4].file[0]);
+		foreach (TileScript t in Tiles.Where(t => t != under && t != top))
+			t.gameObject.SetActive(false);
+		Main.reshuffleNow(0);
+		Assert.Equal("2", Main.shuffleLabel[0].text);
+	}
+
+	[Fact]
 	public void NoMoreMatchesOffersAShuffle()
 	{
 		StartGame("Bridge");
 		DealWithoutMatch();
-		RunUntil(() => Main.NGUIAskNoMoreMatches.activeSelf);
+		TestKit.RunUntil(() => Main.NGUIAskNoMoreMatches.activeSelf);
 		EngineHost.Run(1.2f);
-		Click("NoMoreMatchYes");
-		RunUntil(() => !Main.NGUIAskNoMoreMatches.activeSelf);
+		TestKit.Click("NoMoreMatchYes");
+		TestKit.RunUntil(() => !Main.NGUIAskNoMoreMatches.activeSelf);
 		Assert.Equal("2", Main.shuffleLabel[0].text);
 	}
 
@@ -342,15 +349,18 @@ public class GameTableTests : IDisposable
 		List<int> dealt = Tiles.Select(t => t.TileID).ToList();
 		List<int[]> order = DealSolvable();
 		PlayPair(order[0]);
-		Click("OpenToolBar");
+		string running = Main.timeLabels[0].text;
+		EngineHost.Run(1.1f);
+		Assert.NotEqual(running, Main.timeLabels[0].text);
+		TestKit.Click("OpenToolBar");
 		EngineHost.Run(0.6f);
-		Click("PauseBackground");
-		RunUntil(() => Main.NGUIPause.activeSelf && !Main.TW_Pause[0].isActiveAndEnabled);
+		TestKit.Click("PauseBackground");
+		TestKit.RunUntil(() => Main.NGUIPause.activeSelf && !Main.TW_Pause[0].isActiveAndEnabled);
 		string time = Main.timeLabels[0].text;
 		EngineHost.Run(2f);
 		Assert.Equal(time, Main.timeLabels[0].text);
-		Click("ResumeGame");
-		RunUntil(() => !Main.NGUIPause.activeSelf);
+		TestKit.Click("ResumeGame");
+		TestKit.RunUntil(() => !Main.NGUIPause.activeSelf);
 
 		// retry: the first deal again, every tile back
 		Main.Retry();
@@ -360,18 +370,18 @@ public class GameTableTests : IDisposable
 
 		// restart: a new deal of the same table, the same time for the third star
 		float starTime = Main.maxTimeEasy;
-		Click("PauseBackground");
-		RunUntil(() => Main.NGUIPause.activeSelf && !Main.TW_Pause[0].isActiveAndEnabled);
-		Click("RestartGame");
+		TestKit.Click("PauseBackground");
+		TestKit.RunUntil(() => Main.NGUIPause.activeSelf && !Main.TW_Pause[0].isActiveAndEnabled);
+		TestKit.Click("RestartGame");
 		EngineHost.Run(0.5f);
 		Assert.Equal(36, MainScript.pieces.Count(p => p != null && p.activeSelf));
 		Assert.False(Main.NGUIPause.activeSelf);
 		Assert.Equal(starTime, Main.maxTimeEasy);
 
-		Click("PauseBackground");
-		RunUntil(() => Main.NGUIPause.activeSelf && !Main.TW_Pause[0].isActiveAndEnabled);
-		Click("MainMenu");
-		RunUntil(() => Application.loadedLevelName == "Home");
+		TestKit.Click("PauseBackground");
+		TestKit.RunUntil(() => Main.NGUIPause.activeSelf && !Main.TW_Pause[0].isActiveAndEnabled);
+		TestKit.Click("MainMenu");
+		TestKit.RunUntil(() => Application.loadedLevelName == "Home");
 	}
 
 	// ---- job 8: win and lose ----
@@ -383,7 +393,7 @@ public class GameTableTests : IDisposable
 		for (int k = 0; k < 3; k++)
 			Main.reshuffleNow(0);
 		DealWithoutMatch();
-		RunUntil(() => Main.NGUILost.activeSelf);
+		TestKit.RunUntil(() => Main.NGUILost.activeSelf);
 		Assert.Equal(1, G.nbLoseGames.val);
 		Assert.False(Main.NGUIWin.activeSelf);
 	}
@@ -397,9 +407,12 @@ public class GameTableTests : IDisposable
 		G.showAskForRate.val = true;
 		foreach (int[] pair in DealSolvable())
 			PlayPair(pair);
-		RunUntil(() => UnityEngine.Object.FindObjectOfType<Ask4RateScript>() != null);
+		TestKit.RunUntil(() => UnityEngine.Object.FindObjectOfType<Ask4RateScript>() != null);
 		Assert.Equal(0, G.lastShowAskWin.val);
 		Assert.False(Main.NGUIWin.activeSelf);
+		EngineHost.Run(0.5f);
+		TestKit.Click("AskClose");   // closing it goes on to the win screen
+		TestKit.RunUntil(() => Main.NGUIWin.activeSelf && UnityEngine.Object.FindObjectOfType<Ask4RateScript>() == null);
 	}
 
 	// ---- job 9: settings in game ----
@@ -408,36 +421,40 @@ public class GameTableTests : IDisposable
 	public void SettingsChangeTileStyleSeasonAndToggles()
 	{
 		StartGame("Pyramid");
-		Click("OpenToolBar");
+		TestKit.Click("OpenToolBar");
 		EngineHost.Run(0.6f);
 		// after a restart as well
-		Click("PauseBackground");
-		RunUntil(() => Main.NGUIPause.activeSelf && !Main.TW_Pause[0].isActiveAndEnabled);
-		Click("RestartGame");
+		TestKit.Click("PauseBackground");
+		TestKit.RunUntil(() => Main.NGUIPause.activeSelf && !Main.TW_Pause[0].isActiveAndEnabled);
+		TestKit.Click("RestartGame");
 		EngineHost.Run(0.5f);
-		Click("PauseBackground");
-		RunUntil(() => Main.NGUIPause.activeSelf && !Main.TW_Pause[0].isActiveAndEnabled);
-		Click("Settings");
-		RunUntil(() => Main.NGUISettings.activeSelf && !Main.TW_Settings[0].isActiveAndEnabled);
+		TestKit.Click("PauseBackground");
+		TestKit.RunUntil(() => Main.NGUIPause.activeSelf && !Main.TW_Pause[0].isActiveAndEnabled);
+		TestKit.Click("Settings");
+		TestKit.RunUntil(() => Main.NGUISettings.activeSelf && !Main.TW_Settings[0].isActiveAndEnabled);
 
-		Click("TileStyle1");
+		TestKit.Click("TileStyle1");
 		Assert.Equal(1, G.tileAtlasIndex.val);
 		Assert.All(Tiles, t => Assert.Equal(G.tilesAtlas[1], t.sprite.atlas));
 
-		Click("SeasonWinter");
+		TestKit.Click("SeasonWinter");
 		Assert.Equal(GlobalVariables.Season.Winter, G.season.val);
 		Assert.All(Tiles, t => Assert.StartsWith("winter_", t.background.spriteName));
 		Assert.Equal(G.Backgrounds[3].GetComponent<UITexture>().mainTexture, Main.GetComponent<GameOrientationManager>().background.mainTexture);
 
 		bool sound = G.PlaySound.val, music = G.PlayMusic.val;
-		Click("SoundToggle");
-		Click("MusicToggle");
+		TestKit.Click("SoundToggle");
+		TestKit.Click("MusicToggle");
 		Assert.Equal(!sound, G.PlaySound.val);
 		Assert.Equal(!music, G.PlayMusic.val);
 		Assert.Equal(G.PlayMusic.val, SoundManager.Instance.musicSource.isPlaying);
+		bool effects = G.UseEffects.val;
+		TestKit.Click("EffectsToggle");
+		Assert.Equal(!effects, G.UseEffects.val);
+		Assert.Equal(!effects, FXManager.instance.seasonEffects[(int)G.season.val].activeSelf);
 
-		Click("CloseSettings");
-		RunUntil(() => !Main.NGUISettings.activeSelf);
+		TestKit.Click("CloseSettings");
+		TestKit.RunUntil(() => !Main.NGUISettings.activeSelf);
 	}
 
 	[Fact]
@@ -447,25 +464,25 @@ public class GameTableTests : IDisposable
 		G.firstTuto.val = false;
 		MainHome home = GameObject.Find("Home").GetComponent<MainHome>();
 		SettingsScript settings = home.GetComponent<SettingsScript>();
-		RunUntil(() => !home.playingAnim);
-		Click("Settings");
-		RunUntil(() => home.SettingsUI.activeSelf && !home.playingAnim);
+		TestKit.RunUntil(() => !home.playingAnim);
+		TestKit.Click("Settings");
+		TestKit.RunUntil(() => home.SettingsUI.activeSelf && !home.playingAnim);
 
-		Click("BackgroundSummer");
+		TestKit.Click("BackgroundSummer");
 		Assert.Equal(GlobalVariables.Season.Summer, G.season.val);
 		Assert.Equal(G.Backgrounds[1].GetComponent<UITexture>().mainTexture, settings.background.mainTexture);
 		Assert.All(settings.backgroundItems, b => Assert.Equal(b.season == GlobalVariables.Season.Summer, b.Hightlight.activeSelf));
 
-		Click("TileStyle3");
+		TestKit.Click("TileStyle3");
 		Assert.Equal(2, G.tileAtlasIndex.val);
 		Assert.All(settings.tileItems, t => Assert.Equal(t.id == 2, t.higlight.activeSelf));
 
 		Assert.True(SoundManager.Instance.musicSource.isPlaying);
-		Click("MusicToggle");
+		TestKit.Click("MusicToggle");
 		Assert.False(G.PlayMusic.val);
 		Assert.False(SoundManager.Instance.musicSource.isPlaying);
 		Assert.All(settings.musicToggles, t => Assert.False(t.value));
-		Click("MusicToggle");
+		TestKit.Click("MusicToggle");
 		Assert.True(SoundManager.Instance.musicSource.isPlaying);
 	}
 

@@ -21,20 +21,6 @@ public class HomeTests
 
 	static TableList List { get { return GameObject.Find("ListTable").GetComponent<TableList>(); } }
 
-	static void RunUntil(Func<bool> done, float seconds = 10f)
-	{
-		for (float t = 0; t < seconds && !done(); t += EngineHost.FrameTime)
-			EngineHost.Frame();
-		Assert.True(done(), "condition not met in time");
-	}
-
-	static void Click(string name)
-	{
-		GameObject go = Commands.FindTarget(name);
-		Assert.True(go != null && UICamera.Click(go), name + " not clickable");
-		EngineHost.Frame();
-	}
-
 	static void Escape()
 	{
 		EngineHost.PressKey(KeyCode.Escape);
@@ -43,7 +29,7 @@ public class HomeTests
 
 	static void Idle()
 	{
-		RunUntil(() => !Home.playingAnim && Home.SelectTableUI != null);
+		TestKit.RunUntil(() => !Home.playingAnim && Home.SelectTableUI != null);
 		EngineHost.Run(0.3f);
 	}
 
@@ -68,8 +54,8 @@ public class HomeTests
 			TestKit.Load("Home");
 		}
 		Idle();
-		Click("Play");
-		RunUntil(() => Home.SelectTableUI.activeSelf && !Home.playingAnim && Rows().Count > 0);
+		TestKit.Click("Play");
+		TestKit.RunUntil(() => Home.SelectTableUI.activeSelf && !Home.playingAnim && Rows().Count > 0);
 		EngineHost.Run(0.3f);
 	}
 
@@ -102,9 +88,9 @@ public class HomeTests
 	{
 		TestKit.Load("Home");
 		Idle();
-		Click("Play");
+		TestKit.Click("Play");
 		Assert.Equal("Loading", Application.loadedLevelName);
-		RunUntil(() => Application.loadedLevelName == "Tutorial");
+		TestKit.RunUntil(() => Application.loadedLevelName == "Tutorial");
 		Assert.False(G.firstTuto.val);
 	}
 
@@ -127,14 +113,14 @@ public class HomeTests
 	public void SortAndDifficultyButtonsRefreshTheList()
 	{
 		OpenTableList(SeedStats);
-		Click("SortStars");
-		RunUntil(() => G.sortingPref.val == GlobalEnums.enumSorting.Stars);
+		TestKit.Click("SortStars");
+		TestKit.RunUntil(() => G.sortingPref.val == GlobalEnums.enumSorting.Stars);
 		EngineHost.Run(1f);
 		List<string> easy = Rows();
 		List<int> easyStars = easy.Skip(1).Select(r => G.starsEasy[Ids().First(i => i.ToUpperInvariant() == r)]).ToList();
 		Assert.Equal(easyStars.OrderByDescending(s => s), easyStars);
 
-		Click("DifHard");
+		TestKit.Click("DifHard");
 		EngineHost.Run(1f);
 		Assert.Equal(GlobalVariables.enumDifficulty.Hard, G.currentDifficulty.val);
 		List<int> hardStars = Rows().Skip(1).Select(r => G.starsHard[Ids().First(i => i.ToUpperInvariant() == r)]).ToList();
@@ -167,13 +153,13 @@ public class HomeTests
 		OpenTableList();
 		TableSelection row = Home.scrollviews[0].grid.transform.GetChild(2).GetComponent<TableSelection>();
 		string id = row.gameObject.name;
-		Click(id);
+		TestKit.Click(id);
 		Assert.Equal(id + ".mhx", G.TableName);
 		Assert.Equal(id, G.TableID);
 		Assert.Equal(3, G.TablePosition);
 		Assert.False(G.isTableOfTheDay);
 		Assert.Equal(DateTime.Now.Date, G.lastPlayedEasy[id].Date);
-		RunUntil(() => Application.loadedLevelName == "Game");
+		TestKit.RunUntil(() => Application.loadedLevelName == "Game");
 	}
 
 	[Fact]
@@ -181,29 +167,29 @@ public class HomeTests
 	{
 		OpenTableList();
 		Escape();
-		RunUntil(() => Home.HomeUI.activeSelf && !Home.playingAnim);
+		TestKit.RunUntil(() => Home.HomeUI.activeSelf && !Home.playingAnim);
 		Assert.False(Home.SelectTableUI.activeSelf);
 
 		Escape();
-		RunUntil(() => Home.QuitUI.activeSelf && !Home.playingAnim);
-		Click("QuitNo");
-		RunUntil(() => Home.HomeUI.activeSelf && !Home.playingAnim);
+		TestKit.RunUntil(() => Home.QuitUI.activeSelf && !Home.playingAnim);
+		TestKit.Click("QuitNo");
+		TestKit.RunUntil(() => Home.HomeUI.activeSelf && !Home.playingAnim);
 		Assert.False(EngineHost.QuitRequested);
 
 		Escape();
-		RunUntil(() => Home.QuitUI.activeSelf && !Home.playingAnim);
-		Click("QuitYes");
-		RunUntil(() => EngineHost.QuitRequested);
+		TestKit.RunUntil(() => Home.QuitUI.activeSelf && !Home.playingAnim);
+		TestKit.Click("QuitYes");
+		TestKit.RunUntil(() => EngineHost.QuitRequested);
 	}
 
 	[Fact]
 	public void LoadingGoesToTheSceneAskedElseHome()
 	{
 		TestKit.Load("Loading");
-		RunUntil(() => Application.loadedLevelName == "Home");
+		TestKit.RunUntil(() => Application.loadedLevelName == "Home");
 		G.currentLoadingScene = "Tutorial";
 		Application.LoadLevel("Loading");
-		RunUntil(() => Application.loadedLevelName == "Tutorial");
+		TestKit.RunUntil(() => Application.loadedLevelName == "Tutorial");
 		Assert.Equal(string.Empty, G.currentLoadingScene);
 	}
 
@@ -215,7 +201,7 @@ public class HomeTests
 		G.currentDifficulty.val = GlobalVariables.enumDifficulty.Medium;
 		G.gotoselect = true;
 		TestKit.Load("Home");
-		RunUntil(() => Rows().Count > 0);
+		TestKit.RunUntil(() => Rows().Count > 0);
 		Assert.True(Home.SelectTableUI.activeSelf);
 		Assert.Equal("btn_medium_on", Home.MediumButtonL.GetComponent<UISprite>().spriteName);
 		Assert.False(G.gotoselect);
@@ -235,8 +221,8 @@ public class HomeTests
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<Ask4RateScript>());
 		Assert.Equal(0, G.lastShowAskLaunch.val);
 		EngineHost.Run(0.5f);
-		Click("AskClose");
-		RunUntil(() => UnityEngine.Object.FindObjectOfType<Ask4RateScript>() == null);
+		TestKit.Click("AskClose");
+		TestKit.RunUntil(() => UnityEngine.Object.FindObjectOfType<Ask4RateScript>() == null);
 		Assert.True(G.showAskForRate.val);
 	}
 
@@ -248,19 +234,19 @@ public class HomeTests
 		TestKit.Load("Home");
 		EngineHost.Run(0.5f);
 		int logged = AndroidDevice.Device.Log.Count;
-		Click("AskYes");
-		RunUntil(() => AndroidDevice.Device.Log.Skip(logged).Any(l => l.Contains("browser: market://details?id=" + SceneKit.PackageName)));
+		TestKit.Click("AskYes");
+		TestKit.RunUntil(() => AndroidDevice.Device.Log.Skip(logged).Any(l => l.Contains("browser: market://details?id=" + SceneKit.PackageName)));
 		EngineHost.ApplicationPause(true);
 		Assert.False(G.showAskForRate.val);
-		RunUntil(() => UnityEngine.Object.FindObjectOfType<Ask4RateScript>() == null);
+		TestKit.RunUntil(() => UnityEngine.Object.FindObjectOfType<Ask4RateScript>() == null);
 
 		G.showAskForRate.val = true;
 		G.lastShowAskLaunch.val = 9;
 		TestKit.Load("Home");
 		EngineHost.Run(0.5f);
-		Click("AskNeverAgain");
+		TestKit.Click("AskNeverAgain");
 		Assert.False(G.showAskForRate.val);
-		RunUntil(() => UnityEngine.Object.FindObjectOfType<Ask4RateScript>() == null);
+		TestKit.RunUntil(() => UnityEngine.Object.FindObjectOfType<Ask4RateScript>() == null);
 	}
 
 	[Fact]
@@ -269,6 +255,24 @@ public class HomeTests
 		TestKit.Load("Home");
 		UILabel play = Commands.FindTarget("Play").GetComponentInChildren<UILabel>();
 		Assert.Equal(TextManager.translate["res_play"].ToUpper(), play.text);
+	}
+
+	[Fact]
+	public void LabelsUseTheSystemFontForTheLanguagesItsFontLacks()
+	{
+		System.Globalization.CultureInfo ui = System.Globalization.CultureInfo.CurrentUICulture;
+		System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo("ru-RU");
+		try
+		{
+			TestKit.Load("Home");
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentUICulture = ui;
+		}
+		UILabel play = Commands.FindTarget("Play").GetComponentInChildren<UILabel>();
+		Assert.Same(FontManager.Instance.SystemFont, play.trueTypeFont);
+		Assert.Same(FontManager.Instance.SystemFont.material, play.material);
 	}
 
 	// ---- rules ----

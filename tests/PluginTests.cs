@@ -409,7 +409,9 @@ public class PluginTests : IDisposable
 		Assert.True(PluginScript.Instance.pub);
 		Assert.Equal(string.Empty, PlayerPrefs.GetString("l", string.Empty));
 
-		PluginScript.Instance.restorePurchases();
+		TestKit.Click("Settings");
+		EngineHost.Run(1f);
+		TestKit.Click("Restore");
 		EngineHost.Frame();
 		Assert.Contains("-> AndroidEventHandler.Inapp_onEmptyOrder()", Device.Log);
 		Assert.False(GlobalVariables.instance.RemoveAdd.val);

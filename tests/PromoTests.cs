@@ -33,13 +33,6 @@ public class PromoTests : IDisposable
 
 	// ---- helpers ----
 
-	static void RunUntil(Func<bool> done, float seconds = 15f)
-	{
-		for (float t = 0; t < seconds && !done(); t += EngineHost.FrameTime)
-			EngineHost.Frame();
-		Assert.True(done(), "condition not met in time");
-	}
-
 	static GameObject Obj(string name)
 	{
 		return EngineHost.SceneObjects.First(o => o.name == name);
@@ -64,7 +57,7 @@ public class PromoTests : IDisposable
 	// A click report the server got after `before` reports, containing all the parts.
 	static void AssertReported(int before, params string[] parts)
 	{
-		RunUntil(() => PromoApiServer.Clicks.Skip(before).Any(c => parts.All(c.Contains)), 5f);
+		TestKit.RunUntil(() => PromoApiServer.Clicks.Skip(before).Any(c => parts.All(c.Contains)), 5f);
 	}
 
 	static string DeadUrl()
@@ -98,7 +91,7 @@ public class PromoTests : IDisposable
 	{
 		ApiBase before = z.api;
 		z.StartZALRIVIA();
-		RunUntil(() => z.api != before);
+		TestKit.RunUntil(() => z.api != before);
 		EngineHost.Run(0.3f);
 	}
 
@@ -113,10 +106,11 @@ public class PromoTests : IDisposable
 	public void IntroScreen_ListsTheApiGames_ReportsAClick_AndPlayGoesHome()
 	{
 		TestKit.Load("SplashScreen");
-		RunUntil(() => All<IntroScreenButton>().Count == 4 && All<IntroScreenButton>().All(b => b.icon.mainTexture != null));
+		TestKit.RunUntil(() => All<IntroScreenButton>().Count == 4 && All<IntroScreenButton>().All(b => b.icon.mainTexture != null));
 		List<IntroScreenButton> buttons = All<IntroScreenButton>().OrderBy(b => b.name).ToList();
 		Assert.Equal(new[] { "Solitaire Garden", "Word Harbour", "Tile Lagoon", "Jigsaw Meadow" }, buttons.Select(b => b.label.text));
 		Assert.Equal("0001button", buttons[1].name);
+		TestKit.RunUntil(() => Obj("LoadingProgress").GetComponent<UILabel>().text == "100%");
 
 		int before = PromoApiServer.Clicks.Length;
 		Click(buttons[1].gameObject);
@@ -124,7 +118,7 @@ public class PromoTests : IDisposable
 		Assert.Contains("market://details?id=com.example.wordharbour", opened);
 
 		Click(Obj("IntroPlay"));
-		RunUntil(() => Application.loadedLevelName == "Home");
+		TestKit.RunUntil(() => Application.loadedLevelName == "Home");
 	}
 
 	[Fact]
@@ -132,7 +126,7 @@ public class PromoTests : IDisposable
 	{
 		TestKit.Load("SplashScreen");
 		EngineHost.PressKey(KeyCode.Escape);
-		RunUntil(() => Application.loadedLevelName == "Home");
+		TestKit.RunUntil(() => Application.loadedLevelName == "Home");
 	}
 
 	const string OneGame = "{\"OK\":\"1\",\"items\":[{\"appid\":5,\"name\":\"Cached Game\",\"pname\":\"com.example.cached\",\"url\":\"market://x\",\"iconurl\":\"\"}]}";
@@ -142,7 +136,7 @@ public class PromoTests : IDisposable
 	{
 		File.WriteAllText(Data("mmusiaprehomejsoncache"), OneGame);
 		TestKit.Load("SplashScreen");
-		RunUntil(() => All<IntroScreenButton>().Count == 1);
+		TestKit.RunUntil(() => All<IntroScreenButton>().Count == 1);
 		EngineHost.Run(1f);
 		Assert.Equal("Cached Game", All<IntroScreenButton>().Single().label.text);
 
@@ -150,7 +144,7 @@ public class PromoTests : IDisposable
 		File.WriteAllText(Data("mmusiaprehomejsoncache"), OneGame);
 		File.SetLastWriteTime(Data("mmusiaprehomejsoncache"), DateTime.Now.AddMinutes(-16));
 		TestKit.Load("SplashScreen");
-		RunUntil(() => All<IntroScreenButton>().Count == 4);
+		TestKit.RunUntil(() => All<IntroScreenButton>().Count == 4);
 		Assert.Contains("Tile Lagoon", File.ReadAllText(Data("mmusiaprehomejsoncache")));
 	}
 
@@ -161,7 +155,7 @@ public class PromoTests : IDisposable
 		File.WriteAllText(Data("mmusiaprehomejsoncache"), OneGame);
 		File.SetLastWriteTime(Data("mmusiaprehomejsoncache"), DateTime.Now.AddDays(-3));
 		TestKit.Load("SplashScreen");
-		RunUntil(() => All<IntroScreenButton>().Count == 1);
+		TestKit.RunUntil(() => All<IntroScreenButton>().Count == 1);
 
 		TestKit.Fresh();
 		MagmaIntroScreen.apiUrl = DeadUrl();
@@ -175,7 +169,7 @@ public class PromoTests : IDisposable
 	{
 		MagmaIntroScreen.apiUrl = PayloadFile("prehome.json", j => j);
 		TestKit.Load("SplashScreen");
-		RunUntil(() => All<IntroScreenButton>().Count == 4);
+		TestKit.RunUntil(() => All<IntroScreenButton>().Count == 4);
 	}
 
 	[Fact]
@@ -236,7 +230,7 @@ public class PromoTests : IDisposable
 		zalrivia.apiUrl = DeadUrl();
 		ApiBase before = z.api;
 		z.StartZALRIVIA();
-		RunUntil(() => z.api != before, 8f);
+		TestKit.RunUntil(() => z.api != before, 8f);
 		Assert.Equal(11, z.api.news.Single().NewsID);
 	}
 
@@ -269,6 +263,17 @@ public class PromoTests : IDisposable
 	}
 
 	[Fact]
+	public void PromoDialog_OnASecondLaunch_FromTheStart()
+	{
+		PlayerPrefs.SetInt("ZALRIVIA_launchCount", 1);
+		TestKit.Load("SplashScreen");
+		TestKit.RunUntil(() => Obj("ZalriviaPromo").activeInHierarchy);
+		Assert.Equal("Try Tile Lagoon", Obj("PromoTitle").GetComponent<UILabel>().text);
+		TestKit.Click("ZALRIVIAPromoClose");
+		Assert.False(Obj("ZalriviaPromo").activeSelf);
+	}
+
+	[Fact]
 	public void Zalrivia_InstalledPromo_IsSkipped_AndTheNextShown()
 	{
 		zalrivia.apiUrl = PayloadFile("zalrivia.json", j => j.Replace("\"promoPName\": \"com.example.tilelagoon\"", "\"promoPName\": \"" + SceneKit.PackageName + "\""));
@@ -286,17 +291,17 @@ public class PromoTests : IDisposable
 	public void MoreGames_FromHome_ListsGames_ReportsAClick_EscapeCloses()
 	{
 		TestKit.Load("Home");
-		RunUntil(() => zalrivia.Instance.api != null);
+		TestKit.RunUntil(() => zalrivia.Instance.api != null);
 		MainHome home = Obj("Home").GetComponent<MainHome>();
 		Click(EngineHost.SceneObjects.First(o => o.name == "MoreGames" && o.activeInHierarchy));
-		RunUntil(() => All<ZALRIVIAMoreGameItem>().Count == 3);
+		TestKit.RunUntil(() => All<ZALRIVIAMoreGameItem>().Count == 3);
 		Assert.True(home.zalriviaIsOpen);
 		List<ZALRIVIAMoreGameItem> items = All<ZALRIVIAMoreGameItem>();
 		Assert.Equal("Solitaire Garden", items[0].title.text);
-		RunUntil(() => items.All(i => i.icon.mainTexture != null));
+		TestKit.RunUntil(() => items.All(i => i.icon.mainTexture != null));
 
 		int before = PromoApiServer.Clicks.Length;
-		Click(items[2].gameObject);
+		TestKit.Click("com.example.tilelagoon");
 		AssertReported(before, "a=moregame", "pn2=com.example.tilelagoon");
 		Assert.Contains("market://details?id=com.example.tilelagoon", opened);
 
@@ -316,14 +321,13 @@ public class PromoTests : IDisposable
 	public void News_ListsTheNews_AClickOpensItsStoreLink()
 	{
 		TestKit.Load("Home");
-		RunUntil(() => zalrivia.Instance.api != null);
-		zalrivia.Instance.showNews();
-		EngineHost.Frame();
+		TestKit.RunUntil(() => zalrivia.Instance.api != null);
+		TestKit.Click("News");   // Home's news button
 		List<ZALRIVIANewsItem> items = All<ZALRIVIANewsItem>();
 		Assert.Equal(new[] { "Tile Lagoon is out", "Winter tiles" }, items.Select(i => i.title.text));
 
 		int before = PromoApiServer.Clicks.Length;
-		Click(items[0].gameObject);
+		TestKit.Click("News12");
 		AssertReported(before, "a=click", "nid=12");
 		Assert.Contains(items[0].url, opened);
 		Click(Obj("ZALRIVIANewsClose"));
@@ -335,7 +339,7 @@ public class PromoTests : IDisposable
 	{
 		TestKit.Load("Home");
 		GameObject button = Obj("NGUIButtonAppOfTheDayAndroid");
-		RunUntil(() => button.GetComponent<UITexture>().mainTexture != null);
+		TestKit.RunUntil(() => button.GetComponent<UITexture>().mainTexture != null);
 		EngineHost.Frame();
 		Assert.True(Obj("Home").GetComponent<MainHome>().appofdayFrame.enabled);
 
@@ -349,10 +353,14 @@ public class PromoTests : IDisposable
 	public void MoreGames_FromTheGame_TellsTheGameTheListIsOpen()
 	{
 		TestKit.Load("Game");
-		RunUntil(() => zalrivia.Instance.api != null);
+		TestKit.RunUntil(() => zalrivia.Instance.api != null);
 		MainScript game = Obj("GameRoot").GetComponent<MainScript>();
-		PluginScript.Instance.showMoreGames();
-		EngineHost.Frame();
+		TestKit.Click("OpenToolBar");
+		EngineHost.Run(0.6f);
+		TestKit.Click("PauseBackground");
+		TestKit.RunUntil(() => game.NGUIPause.activeSelf && !game.TW_Pause[0].isActiveAndEnabled);
+		TestKit.Click("MoreGames");   // the pause screen's button
+		TestKit.RunUntil(() => All<ZALRIVIAMoreGameItem>().Count == 3);
 		Assert.True(game.zalriviaIsOpen);
 		Click(Obj("ZALRIVIAMoreGamesClose"));
 		Assert.False(game.zalriviaIsOpen);
@@ -364,12 +372,12 @@ public class PromoTests : IDisposable
 		TestKit.Load("Home");
 		Func<string, GameObject> button = n => EngineHost.SceneObjects.First(o => o.name == n && o.activeInHierarchy);
 		Click(button("NewsLetter"));
-		RunUntil(() => opened.Any(u => u.Contains("quid=nl") && u.EndsWith("source=mahjong3")));
+		TestKit.RunUntil(() => opened.Any(u => u.Contains("quid=nl") && u.EndsWith("source=mahjong3")));
 		Click(button("PrivacyPolicies"));
-		RunUntil(() => opened.Contains("http://www.renrivan.com/privacypolicy/"));
+		TestKit.RunUntil(() => opened.Contains("http://www.renrivan.com/privacypolicy/"));
 		int lines = AndroidDevice.Device.Log.Count;
 		Click(button("OtherGames"));
-		RunUntil(() => AndroidDevice.Device.Log.Skip(lines).Any(l => l.Contains("other games")));
+		TestKit.RunUntil(() => AndroidDevice.Device.Log.Skip(lines).Any(l => l.Contains("other games")));
 	}
 
 	// ---- Facebook overlay ----
@@ -397,9 +405,8 @@ public class PromoTests : IDisposable
 	{
 		FacebookPlugin.ScoresFile = Scores(("Bob", 900), ("Alice", 4200), ("Carol", 1500));
 		TestKit.Load("Home");
-		LogIn();
-		PluginScript.Instance.showMagmaFacebook();
-		RunUntil(() => Rows().Count == 3);
+		TestKit.Click("Facebook");   // Home's button: logs in, then the scores
+		TestKit.RunUntil(() => Rows().Count == 3);
 		EngineHost.Run(0.2f);
 		Assert.True(FacebookManager.Instance.AppScore.isActive);
 		Assert.False(FacebookManager.Instance.Loading.isActive);
@@ -428,7 +435,7 @@ public class PromoTests : IDisposable
 		Assert.False(FacebookPlugin.Instance.isConnected);
 		Assert.Equal("Log in", login.GetComponent<FacebookUIButton>().label.text);
 		Click(login);
-		RunUntil(() => FacebookManager.Instance.Message.isActive);
+		TestKit.RunUntil(() => FacebookManager.Instance.Message.isActive);
 		Assert.Equal("You are now connected", FacebookManager.Instance.Message.GetComponent<PanelMessage>().label.text);
 		Assert.Equal("Log out", login.GetComponent<FacebookUIButton>().label.text);
 
@@ -457,13 +464,13 @@ public class PromoTests : IDisposable
 		TestKit.Load("Home");
 		LogIn();
 		PluginScript.Instance.showMagmaFacebook();
-		RunUntil(() => Rows().Count == 3);
+		TestKit.RunUntil(() => Rows().Count == 3);
 		List<ItemLeaderboard> first = Rows();
 
 		FacebookPlugin.ScoresFile = Scores(("Dan", 10), ("Eve", 20));
 		FacebookManager.Instance.hideLeaderboard();
 		FacebookManager.Instance.showLeaderboard("t", "m", "Invite");
-		RunUntil(() => Rows()[0].name.text == "Eve");
+		TestKit.RunUntil(() => Rows()[0].name.text == "Eve");
 		Assert.Equal(3, All<ItemLeaderboard>().Count);
 		Assert.Same(first[0], Rows()[0]);
 		Assert.Equal("Dan", Rows()[1].name.text);
@@ -508,7 +515,7 @@ public class PromoTests : IDisposable
 
 		LogIn();
 		fb.showLeaderboard("t", "m", "Invite");
-		RunUntil(() => Rows().Count == 2);
+		TestKit.RunUntil(() => Rows().Count == 2);
 		EngineHost.Run(0.2f);
 		UIGrid grid = Obj("ScoresGrid").GetComponent<UIGrid>();
 		Assert.Equal(1, grid.maxPerLine);

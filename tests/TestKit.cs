@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using Xunit;
 
 /// <summary>
 /// Starts each test on a new world: the engine stand-in reset, a new data folder (preferences,
@@ -37,12 +38,19 @@ public static class TestKit
 		EngineHost.Run(0.5f);
 	}
 
-	/// <summary>Clicks an object found by name or path, as NGUI delivers a click.</summary>
-	public static void Click(string nameOrPath)
+	/// <summary>Runs frames until done holds, for at most that much game time.</summary>
+	public static void RunUntil(Func<bool> done, float seconds = 15f)
 	{
-		GameObject go = GameObject.Find(nameOrPath);
-		if (go == null || !UICamera.Click(go))
-			throw new InvalidOperationException(nameOrPath + " is not clickable");
+		for (float t = 0; t < seconds && !done(); t += EngineHost.FrameTime)
+			EngineHost.Frame();
+		Assert.True(done(), "condition not met in time");
+	}
+
+	/// <summary>Clicks an object found as the host's click command finds it, as NGUI delivers a click.</summary>
+	public static void Click(string target)
+	{
+		GameObject go = Commands.FindTarget(target);
+		Assert.True(go != null && UICamera.Click(go), target + " not clickable");
 		EngineHost.Frame();
 	}
 }

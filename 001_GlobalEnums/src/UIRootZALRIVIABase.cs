@@ -34,6 +34,7 @@ public class UIRootZALRIVIABase : MonoBehaviour
 	{
 		List<ItemNews> news = zalrivia.Instance.api.news;
 		display(NewsPanel, NewsGrid, NewsItemPrefab.gameObject, news.Count, delegate(GameObject go, int i) {
+			go.name = "News" + news[i].NewsID;
 			go.GetComponent<ZALRIVIANewsItem>().Init(news[i]);
 		});
 	}
@@ -42,6 +43,7 @@ public class UIRootZALRIVIABase : MonoBehaviour
 	{
 		List<ItemMoreGames> games = zalrivia.Instance.api.moregames;
 		display(MoreGamesPanel, MoreGamesGrid, MoreGameItemPrefab.gameObject, games.Count, delegate(GameObject go, int i) {
+			go.name = games[i].pname;
 			go.GetComponent<ZALRIVIAMoreGameItem>().Init(games[i]);
 		});
 	}

@@ -66,8 +66,8 @@ public static class GameScene
 		ms.NGUIPause = SceneKit.AddPopup(root, "NGUIPause", land, port, out ms.TW_Pause, (p, o) =>
 		{
 			SceneKit.AddTranslated(p, "Title", "res_pause", 0, 200);
-			Btn[] list = { Btn.ResumeGame, Btn.RestartGame, Btn.Settings, Btn.SelectFromGame, Btn.MainMenu, Btn.OtherGames };
-			string[] res = { "res_resume", "res_restart", "res_settings", "res_select_table", "res_main_menu", "res_other_games" };
+			Btn[] list = { Btn.ResumeGame, Btn.RestartGame, Btn.Settings, Btn.SelectFromGame, Btn.MainMenu, Btn.OtherGames, Btn.MoreGames };
+			string[] res = { "res_resume", "res_restart", "res_settings", "res_select_table", "res_main_menu", "res_other_games", "res_more_games" };
 			for (int i = 0; i < list.Length; i++)
 			{
 				UISprite b = SceneKit.AddGameButton(p, list[i].ToString(), list[i], 0, 120 - i * 80, 300, 70, res[i]);

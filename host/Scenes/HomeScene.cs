@@ -3,8 +3,10 @@
 // landscape and a portrait version; "ListTable" (TableList); the app-of-the-day button
 // "NGUIButtonAppOfTheDayAndroid"; the table row prefab (MainHome.tableSelectionPrefab) and the
 // bought toast. Clickable objects are named after their InGameGUIButton type ("Play", "Settings",
-// "DifEasy", "SortStars", "MenuBack", "QuitYes", ...); table rows after their table.
+// "DifEasy", "SortStars", "MenuBack", "QuitYes", ...), plus "News" (zalrivia's news list); table
+// rows after their table.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using static SceneKit;
 using Btn = InGameGUIButton.enumButtonType;
@@ -84,6 +86,7 @@ public static class HomeScene
 		main.MoreGamesBtn = new GameObject[2];
 		main.OtherGamesBtn = new GameObject[2];
 		main.removeAdsButtons = new GameObject[2];
+		zalrivia promo = EngineHost.SceneObjects.Select(o => o.GetComponent<zalrivia>()).First(z => z != null);
 		for (int i = 0; i < 2; i++)
 		{
 			GameObject s = sides[i];
@@ -100,6 +103,10 @@ public static class HomeScene
 			UISprite facebook = AddGameButton(s, "Facebook", Btn.Facebook, 500, -300, 100, 100);
 			GameObject newsletter = AddGameButton(s, "NewsLetter", Btn.NewsLetter, 0, -300, 100, 100, "res_newsletter").gameObject;
 			AddGameButton(s, "PrivacyPolicies", Btn.PrivacyPolicies, 0, -340, 200, 40, "res_privacy_policy");
+			// zalrivia's news list (no InGameGUIButton type for it): the button calls zalrivia.showNews.
+			UISprite news = At(AddButton(s, "News", 120, 100, null, "button").gameObject, 400, -220).GetComponent<UISprite>();
+			AddTranslated(news.gameObject, "NewsLabel", "res_news", 0, 0);
+			news.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(promo, "showNews"));
 			if (i == 0)
 			{
 				main.LeftBtn = share;
