@@ -41,8 +41,8 @@ public static class Commands
 				case "tap": FingerGestures.Tap(new Vector2(Num(a, 0), Num(a, 1))); break;
 				case "drag": FingerGestures.Drag(new Vector2(Num(a, 0), Num(a, 1))); break;
 				case "pinch": FingerGestures.Pinch(Num(a, 0)); break;
-				case "pause": Pause(true); break;
-				case "resume": Pause(false); break;
+				case "pause": EngineHost.ApplicationPause(true); break;
+				case "resume": EngineHost.ApplicationPause(false); break;
 				case "dump": Console.Write(Dump()); break;
 				case "quit": return false;
 				default: Console.WriteLine("unknown command: " + line); break;
@@ -123,13 +123,6 @@ public static class Commands
 		for (Transform t = go.transform.parent; t != null; t = t.parent)
 			path = t.name + "/" + path;
 		return path;
-	}
-
-	// ---- pause ----
-
-	static void Pause(bool paused)
-	{
-		EngineHost.ApplicationPause(paused);
 	}
 
 	// ---- dump ----

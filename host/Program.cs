@@ -17,7 +17,7 @@ public static class Program
 {
 	public const float ScreenDpi = 320f;
 
-	public static int Main(string[] args)
+	public static int Main()
 	{
 		bool startedPromo = Configure();
 		Scenes.RegisterAll();

@@ -38,8 +38,7 @@ public static partial class SceneKit
 	/// of that type and a ButtonAnim pressing it with a TweenScale.</summary>
 	public static UISprite AddGameButton(GameObject parent, string name, Btn type, float x, float y, int width = 160, int height = 70, string res = null)
 	{
-		UISprite s = AddButton(parent, name, width, height, null, "button");
-		At(s.gameObject, x, y);
+		UISprite s = At(AddButton(parent, name, width, height, "button"), x, y);
 		s.gameObject.AddComponent<InGameGUIButton>().buttonType = type;
 		ButtonAnim anim = s.gameObject.AddComponent<ButtonAnim>();
 		anim.tw_scales = new[] { AddTween<TweenScale>(s.gameObject, 0.2f) };
@@ -51,8 +50,7 @@ public static partial class SceneKit
 	/// <summary>A label showing the translated string res (TranslatedLabel).</summary>
 	public static UILabel AddTranslated(GameObject parent, string name, string res, float x, float y)
 	{
-		UILabel l = AddLabel(parent, name);
-		At(l.gameObject, x, y);
+		UILabel l = At(AddLabel(parent, name), x, y);
 		TranslatedLabel t = l.gameObject.AddComponent<TranslatedLabel>();
 		t.labelRes = res;
 		t.upperCase = true;
@@ -96,7 +94,7 @@ public static partial class SceneKit
 			ta.to = new int[2];
 			AddSprite(group, types[i] + "Icon", null, types[i].ToString().ToLowerInvariant(), 60, 60);
 			if (counts != null && (types[i] == Btn.AskHint || types[i] == Btn.AskShuffle || types[i] == Btn.GameBack))
-				At((counts[types[i]] = AddLabel(group, types[i] + "Count", "3", 40, 30)).gameObject, x + 35, y - 35);
+				counts[types[i]] = At(AddLabel(group, types[i] + "Count", "3", 40, 30), x + 35, y - 35);
 			buttons[types[i]] = bg.gameObject;
 		}
 		return bar;
@@ -108,11 +106,9 @@ public static partial class SceneKit
 		GameObject fb = NewObject(parent, name);
 		float x = landscape ? -560 : -250, y = landscape ? 320 : 580;
 		AddTranslated(fb, "TimeCaption", "res_time_caption", x, y);
-		time = AddLabel(fb, "TimeLabel", "00:00", 120, 40);
-		At(time.gameObject, x, y - 40);
+		time = At(AddLabel(fb, "TimeLabel", "00:00", 120, 40), x, y - 40);
 		AddTranslated(fb, "MatchesCaption", "res_matches", -x, y);
-		matches = AddLabel(fb, "MatchesLabel", "0", 120, 40);
-		At(matches.gameObject, -x, y - 40);
+		matches = At(AddLabel(fb, "MatchesLabel", "0", 120, 40), -x, y - 40);
 		return fb;
 	}
 
@@ -166,13 +162,13 @@ public static partial class SceneKit
 		return go;
 	}
 
-	/// <summary>One orientation's settings screen, added to the SettingsScript's lists: a
+	/// <summary>One orientation's settings screen (Home's and Game's), added to the SettingsScript's lists: a
 	/// "TileStyle&lt;i&gt;" button a tile set, a "Season&lt;name&gt;" button a season (each with its
 	/// "Highlight"), and the SoundToggle, MusicToggle and EffectsToggle.</summary>
 	public static void AddSettings(GameObject panel, SettingsScript settings)
 	{
-		List<TileItem> tiles = new List<TileItem>(settings.tileItems ?? new TileItem[0]);
-		List<BackgroundSelectionner> seasons = new List<BackgroundSelectionner>(settings.backgroundItems ?? new BackgroundSelectionner[0]);
+		List<TileItem> tiles = new List<TileItem>(settings.tileItems);
+		List<BackgroundSelectionner> seasons = new List<BackgroundSelectionner>(settings.backgroundItems);
 		AddTranslated(panel, "TileStyleCaption", "res_tile_style", 0, 220);
 		for (int i = 0; i < TileSets.Length; i++)
 		{
@@ -203,8 +199,7 @@ public static partial class SceneKit
 	/// <summary>A check box (UIToggle with its collider and check mark) and its caption.</summary>
 	public static UIToggle AddToggle(GameObject parent, string name, string res, float y)
 	{
-		UISprite box = AddButton(parent, name, 60, 60, null, "checkbox");
-		At(box.gameObject, -150, y);
+		UISprite box = At(AddButton(parent, name, 60, 60, "checkbox"), -150, y);
 		UIToggle t = box.gameObject.AddComponent<UIToggle>();
 		t.activeSprite = AddSprite(box.gameObject, "Checkmark", null, "checkmark", 50, 50);
 		AddTranslated(box.gameObject, name + "Caption", res, 200, 0);
@@ -213,7 +208,7 @@ public static partial class SceneKit
 
 	static T[] Append<T>(T[] list, T item)
 	{
-		List<T> l = new List<T>(list ?? new T[0]);
+		List<T> l = new List<T>(list);
 		l.Add(item);
 		return l.ToArray();
 	}

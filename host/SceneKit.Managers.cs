@@ -49,13 +49,8 @@ public static partial class SceneKit
 	public static List<string> TableNames()
 	{
 		string dir = Path.Combine(AppContext.BaseDirectory, "Resources", "AllTables");
-		if (!Directory.Exists(dir))
-			return new List<string>();
-		return Directory.GetFiles(dir)
-			.Select(Path.GetFileName)
-			.Where(f => f.Contains(".mhx"))
-			.Select(f => f.Substring(0, f.IndexOf(".mhx") + 4))
-			.Distinct().OrderBy(f => f, StringComparer.Ordinal).ToList();
+		return Directory.GetFiles(dir).Select(Path.GetFileName).Where(f => f.EndsWith(".mhx"))
+			.OrderBy(f => f, StringComparer.Ordinal).ToList();
 	}
 
 	/// <summary>One atlas a tile set, 42 tile sprites each ("classic_0".."classic_41").</summary>
@@ -96,12 +91,8 @@ public static partial class SceneKit
 		g.askPrefab = AskForRatePrefab();
 		g.currentLoadingScene = string.Empty;
 		// The inspector's table: the first layout (a game scene loaded first plays it).
-		List<string> tables = TableNames();
-		if (tables.Count > 0)
-		{
-			g.TableName = tables[0];
-			g.TableID = tables[0].Replace(".mhx", string.Empty);
-		}
+		g.TableName = TableNames()[0];
+		g.TableID = g.TableName.Replace(".mhx", string.Empty);
 		SetPreferenceKeys(g);
 	}
 

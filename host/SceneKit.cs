@@ -38,6 +38,13 @@ public static partial class SceneKit
 		return go;
 	}
 
+	/// <summary>Sets the local position of the component's object and returns the component.</summary>
+	public static T At<T>(T c, float x, float y) where T : Component
+	{
+		At(c.gameObject, x, y);
+		return c;
+	}
+
 	/// <summary>Deactivates the object (as saved unchecked in the scene) and returns it.</summary>
 	public static GameObject Hidden(GameObject go)
 	{
@@ -82,9 +89,9 @@ public static partial class SceneKit
 	}
 
 	/// <summary>A clickable sprite: a UISprite with a BoxCollider of its size.</summary>
-	public static UISprite AddButton(GameObject parent, string name, int width = 120, int height = 60, UIAtlas atlas = null, string spriteName = null)
+	public static UISprite AddButton(GameObject parent, string name, int width = 120, int height = 60, string spriteName = null)
 	{
-		UISprite s = AddSprite(parent, name, atlas, spriteName, width, height);
+		UISprite s = AddSprite(parent, name, null, spriteName, width, height);
 		MakeClickable(s);
 		return s;
 	}
@@ -98,12 +105,11 @@ public static partial class SceneKit
 		return c;
 	}
 
-	/// <summary>Sets a widget's size and depth; returns it.</summary>
-	public static T Sized<T>(T w, int width, int height, int depth = 0) where T : UIWidget
+	/// <summary>Sets a widget's size; returns it.</summary>
+	public static T Sized<T>(T w, int width, int height) where T : UIWidget
 	{
 		w.width = width;
 		w.height = height;
-		w.depth = depth;
 		return w;
 	}
 

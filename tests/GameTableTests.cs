@@ -468,12 +468,12 @@ public class GameTableTests : IDisposable
 		TestKit.Click("Settings");
 		TestKit.RunUntil(() => home.SettingsUI.activeSelf && !home.playingAnim);
 
-		TestKit.Click("BackgroundSummer");
+		TestKit.Click("SeasonSummer");
 		Assert.Equal(GlobalVariables.Season.Summer, G.season.val);
 		Assert.Equal(G.Backgrounds[1].GetComponent<UITexture>().mainTexture, settings.background.mainTexture);
 		Assert.All(settings.backgroundItems, b => Assert.Equal(b.season == GlobalVariables.Season.Summer, b.Hightlight.activeSelf));
 
-		TestKit.Click("TileStyle3");
+		TestKit.Click("TileStyle2");
 		Assert.Equal(2, G.tileAtlasIndex.val);
 		Assert.All(settings.tileItems, t => Assert.Equal(t.id == 2, t.higlight.activeSelf));
 

@@ -13,12 +13,6 @@ public class AppOfTheDay : ZALRIVIAAppOfDayBase
 		get { return instance; }
 	}
 
-	/// <summary>
-	/// Key of the app of the day that the plug-in last announced.
-	/// </summary>
-	[HideInInspector]
-	public string key;
-
 	void Awake()
 	{
 		instance = this;
@@ -29,7 +23,6 @@ public class AppOfTheDay : ZALRIVIAAppOfDayBase
 	/// </summary>
 	public void AppOfTheDayReady(string key)
 	{
-		this.key = key;
 		if (zalrivia.Instance != null)
 			zalrivia.Instance.AppOfDayIfAvailable();
 	}

@@ -13,9 +13,8 @@ public class SoundManager : MonoBehaviour
 	public AudioClip[] musics;
 	public AudioClip select_sound;
 
-	public AudioSource soundSource;
+	private AudioSource soundSource;
 	public AudioSource musicSource;
-	public float musicVolume = 1f;
 
 	[HideInInspector]
 	public enumMusic currentMusic;
@@ -38,12 +37,9 @@ public class SoundManager : MonoBehaviour
 		}
 		_instance = this;
 		DontDestroyOnLoad(gameObject);
-		if(soundSource == null)
-			soundSource = gameObject.AddComponent<AudioSource>();
-		if(musicSource == null)
-			musicSource = gameObject.AddComponent<AudioSource>();
+		soundSource = gameObject.AddComponent<AudioSource>();
+		musicSource = gameObject.AddComponent<AudioSource>();
 		musicSource.loop = true;
-		musicSource.volume = musicVolume;
 	}
 
 	public void playSound(enumSound sound)
@@ -66,7 +62,7 @@ public class SoundManager : MonoBehaviour
 		if(musicSource.isPlaying && musicSource.clip == musics[(int)music])
 			return;
 		musicSource.clip = musics[(int)music];
-		musicSource.volume = musicVolume;
+		musicSource.volume = 1f;
 		musicSource.Play();
 	}
 

@@ -94,8 +94,8 @@ public static class GameScene
 				starTweens[o][i].from = Vector3.zero;
 				starTweens[o][i].to = Vector3.one;
 			}
-			win[o].Add(At(SceneKit.AddLabel(p, "WinTime"), 0, 40));
-			win[o].Add(At(SceneKit.AddLabel(p, "RecordTime"), 0, -10));
+			win[o].Add(SceneKit.At(SceneKit.AddLabel(p, "WinTime"), 0, 40));
+			win[o].Add(SceneKit.At(SceneKit.AddLabel(p, "RecordTime"), 0, -10));
 			SceneKit.AddGameButton(p, "SelectFromGame", Btn.SelectFromGame, 0, -80, 300, 70, "res_select_table");
 			SceneKit.AddGameButton(p, "RestartGame", Btn.RestartGame, 0, -160, 300, 70, "res_restart");
 			SceneKit.AddGameButton(p, "MainMenu", Btn.MainMenu, 0, -240, 300, 70, "res_main_menu");
@@ -132,12 +132,6 @@ public static class GameScene
 		om.PortraitGameUIs = port.ToArray();
 	}
 
-	static UILabel At(UILabel l, float x, float y)
-	{
-		SceneKit.At(l.gameObject, x, y);
-		return l;
-	}
-
 	/// <summary>An ask popup: title, the "N left" label (collected under key), yes and no.</summary>
 	static GameObject Ask(GameObject root, string name, string res, Btn yes, Btn no, List<GameObject> land, List<GameObject> port, Dictionary<string, List<UILabel>> left, string key, out PopupAnim[] tw)
 	{
@@ -146,7 +140,7 @@ public static class GameScene
 		return SceneKit.AddPopup(root, name, land, port, out tw, (p, o) =>
 		{
 			SceneKit.AddTranslated(p, "Title", res, 0, 150);
-			left[key].Add(At(SceneKit.AddLabel(p, key + "Left", "", 400, 40), 0, 60));
+			left[key].Add(SceneKit.At(SceneKit.AddLabel(p, key + "Left", "", 400, 40), 0, 60));
 			SceneKit.AddGameButton(p, yes.ToString(), yes, -120, -100, 200, 70, "res_yes");
 			SceneKit.AddGameButton(p, no.ToString(), no, 120, -100, 200, 70, "res_no");
 		});

@@ -53,14 +53,25 @@ public static class HomeScene
 		return news.ToArray();
 	}
 
-	static GameObject NewScreen(GameObject home, string name, out TweenAlpha alpha)
+	/// <summary>A hidden screen "&lt;name&gt;UI" that fades in, with its "&lt;name&gt;LandscapeUI" and "&lt;name&gt;PortraitUI" sides; returns the sides.</summary>
+	static GameObject[] NewScreen(GameObject home, string name, List<GameObject> landscapes, List<GameObject> portraits, out GameObject ui, out TweenAlpha[] tw)
 	{
-		GameObject ui = Hidden(NewObject(home, name));
+		ui = Hidden(NewObject(home, name + "UI"));
 		ui.AddComponent<UIPanel>();
-		alpha = AddTween<TweenAlpha>(ui, 0.25f);
+		TweenAlpha alpha = AddTween<TweenAlpha>(ui, 0.25f);
 		alpha.from = 0f;
 		alpha.to = 1f;
-		return ui;
+		tw = new[] { alpha };
+		return Sides(ui, name, landscapes, portraits);
+	}
+
+	/// <summary>A hidden popup "&lt;name&gt;UI" whose sides each open with a PopupAnim; returns the sides.</summary>
+	static GameObject[] NewPopup(GameObject home, string name, List<GameObject> landscapes, List<GameObject> portraits, out GameObject ui, out PopupAnim[] tw)
+	{
+		ui = Hidden(NewObject(home, name + "UI"));
+		GameObject[] sides = Sides(ui, name, landscapes, portraits);
+		tw = new[] { AddTween<PopupAnim>(sides[0], 0.3f), AddTween<PopupAnim>(sides[1], 0.3f) };
+		return sides;
 	}
 
 	static GameObject[] Sides(GameObject ui, string name, List<GameObject> landscapes, List<GameObject> portraits)
@@ -76,10 +87,7 @@ public static class HomeScene
 
 	static void BuildHomeUI(GameObject home, MainHome main, List<GameObject> landscapes, List<GameObject> portraits)
 	{
-		TweenAlpha alpha;
-		main.HomeUI = NewScreen(home, "HomeUI", out alpha);
-		main.TW_Home = new[] { alpha };
-		GameObject[] sides = Sides(main.HomeUI, "Home", landscapes, portraits);
+		GameObject[] sides = NewScreen(home, "Home", landscapes, portraits, out main.HomeUI, out main.TW_Home);
 
 		main.googleButton = new GameObject[2];
 		main.gameCenterButton = new GameObject[2];
@@ -104,7 +112,7 @@ public static class HomeScene
 			GameObject newsletter = AddGameButton(s, "NewsLetter", Btn.NewsLetter, 0, -300, 100, 100, "res_newsletter").gameObject;
 			AddGameButton(s, "PrivacyPolicies", Btn.PrivacyPolicies, 0, -340, 200, 40, "res_privacy_policy");
 			// zalrivia's news list (no InGameGUIButton type for it): the button calls zalrivia.showNews.
-			UISprite news = At(AddButton(s, "News", 120, 100, null, "button").gameObject, 400, -220).GetComponent<UISprite>();
+			UISprite news = At(AddButton(s, "News", 120, 100, "button"), 400, -220);
 			AddTranslated(news.gameObject, "NewsLabel", "res_news", 0, 0);
 			news.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(promo, "showNews"));
 			if (i == 0)
@@ -133,10 +141,7 @@ public static class HomeScene
 
 	static void BuildSelectTableUI(GameObject home, MainHome main, List<GameObject> landscapes, List<GameObject> portraits)
 	{
-		TweenAlpha alpha;
-		main.SelectTableUI = NewScreen(home, "SelectTableUI", out alpha);
-		main.TW_SelectTable = new[] { alpha };
-		GameObject[] sides = Sides(main.SelectTableUI, "SelectTable", landscapes, portraits);
+		GameObject[] sides = NewScreen(home, "SelectTable", landscapes, portraits, out main.SelectTableUI, out main.TW_SelectTable);
 
 		main.tableSelectionPrefab = TableRowPrefab();
 		main.tableAtlas = TablesAtlas();
@@ -219,11 +224,11 @@ public static class HomeScene
 		GameObject row = NewPrefab("TableSelection");
 		MakeClickable(Sized(row.AddComponent<UISprite>(), 1080, 80));
 		TableSelection t = row.AddComponent<TableSelection>();
-		t.nameLabel = At(AddLabel(row, "TableName", "", 300, 50).gameObject, -350, 0).GetComponent<UILabel>();
-		t.timeLabel = At(AddLabel(row, "BestTime", "", 150, 50).gameObject, 0, 0).GetComponent<UILabel>();
+		t.nameLabel = At(AddLabel(row, "TableName", "", 300, 50), -350, 0);
+		t.timeLabel = At(AddLabel(row, "BestTime", "", 150, 50), 0, 0);
 		t.stars = new UISprite[3];
 		for (int i = 0; i < 3; i++)
-			t.stars[i] = At(AddSprite(row, "Star" + (i + 1), null, "icn_star_off", 40, 40).gameObject, 150 + i * 45, 0).GetComponent<UISprite>();
+			t.stars[i] = At(AddSprite(row, "Star" + (i + 1), null, "icn_star_off", 40, 40), 150 + i * 45, 0);
 		t.tableOfTheDayMark = At(AddSprite(row, "TableOfTheDay", null, "table_of_the_day", 200, 50).gameObject, 400, 0);
 		AddTranslated(t.tableOfTheDayMark, "TableOfTheDayLabel", "res_table_of_the_day", 0, 0);
 		t.newMark = At(AddSprite(row, "New", null, "new", 80, 50).gameObject, -500, 0);
@@ -235,10 +240,7 @@ public static class HomeScene
 
 	static void BuildSettingsUI(GameObject home, MainHome main, SettingsScript settings, List<GameObject> landscapes, List<GameObject> portraits)
 	{
-		TweenAlpha alpha;
-		main.SettingsUI = NewScreen(home, "SettingsUI", out alpha);
-		main.TW_Settings = new[] { alpha };
-		GameObject[] sides = Sides(main.SettingsUI, "Settings", landscapes, portraits);
+		GameObject[] sides = NewScreen(home, "Settings", landscapes, portraits, out main.SettingsUI, out main.TW_Settings);
 		main.settingsLabels = new GameObject[2];
 		main.restoreButtons = new GameObject[2];
 		main.facebookButtons = new GameObject[2];
@@ -252,78 +254,23 @@ public static class HomeScene
 			AddGameButton(s, "Tutorial", Btn.Tutorial, 0, -300, 200, 70, "res_tutorial");
 		}
 		settings.background = AddTexture(main.SettingsUI, "SettingsBackground", 1280, 1280);
-		BuildSettingsItems(settings, sides);
-	}
-
-	/// <summary>The tile styles, the season backgrounds and the sound, music and effects toggles, in each orientation.</summary>
-	static void BuildSettingsItems(SettingsScript settings, GameObject[] sides)
-	{
-		List<TileItem> tiles = new List<TileItem>();
-		List<BackgroundSelectionner> seasons = new List<BackgroundSelectionner>();
-		List<UIToggle>[] toggles = { new List<UIToggle>(), new List<UIToggle>(), new List<UIToggle>() };
-		string[] toggleNames = { "Sound", "Music", "Effects" };
-		UIAtlas[] atlases = TileAtlases();
-		GameObject[] backgrounds = Backgrounds();
 		foreach (GameObject s in sides)
-		{
-			AddTranslated(s, "TileStyleTitle", "res_tile_style", -300, 220);
-			for (int i = 0; i < atlases.Length; i++)
-			{
-				UISprite b = AddGameButton(s, "TileStyle" + (i + 1), Btn.TileStyleSelect, -450 + i * 150, 130, 120, 150);
-				TileItem item = b.gameObject.AddComponent<TileItem>();
-				item.id = i;
-				item.sprite = AddSprite(b.gameObject, "TileSprite", atlases[i], atlases[i].spriteList[0].name, 100, 130);
-				item.higlight = Hidden(AddSprite(b.gameObject, "Highlight", null, "highlight", 130, 160).gameObject);
-				tiles.Add(item);
-			}
-			AddTranslated(s, "BackgroundTitle", "res_background", 300, 220);
-			for (int i = 0; i < Seasons.Length; i++)
-			{
-				UISprite b = AddGameButton(s, "Background" + Seasons[i], Btn.SelectBackground, 150 + i * 120, 130, 100, 100);
-				BackgroundSelectionner item = b.gameObject.AddComponent<BackgroundSelectionner>();
-				item.background = backgrounds[i];
-				item.season = (GlobalVariables.Season)i;
-				item.Hightlight = Hidden(AddSprite(b.gameObject, "Highlight", null, "highlight", 110, 110).gameObject);
-				seasons.Add(item);
-			}
-			for (int i = 0; i < 3; i++)
-			{
-				UISprite b = At(AddButton(s, toggleNames[i] + "Toggle", 300, 70, null, "toggle_background").gameObject, -300 + i * 300, -100).GetComponent<UISprite>();
-				UIToggle toggle = b.gameObject.AddComponent<UIToggle>();
-				toggle.activeSprite = AddSprite(b.gameObject, "Checkmark", null, "checkmark", 50, 50);
-				AddTranslated(b.gameObject, toggleNames[i] + "Label", "res_" + toggleNames[i].ToLowerInvariant(), 40, 0);
-				toggles[i].Add(toggle);
-			}
-		}
-		settings.tileItems = tiles.ToArray();
-		settings.backgroundItems = seasons.ToArray();
-		settings.soundToggles = toggles[0].ToArray();
-		settings.musicToggles = toggles[1].ToArray();
-		settings.effectsToggles = toggles[2].ToArray();
+			AddSettings(s, settings);
 	}
 
 	// ---- game services and quit ----
 
 	static void BuildGameCenterUIs(GameObject home, MainHome main, List<GameObject> landscapes, List<GameObject> portraits)
 	{
-		main.GameCenterUI = Hidden(NewObject(home, "GameCenterUI"));
-		GameObject[] gc = Sides(main.GameCenterUI, "GameCenter", landscapes, portraits);
-		main.TW_GameCenter = new PopupAnim[2];
-		for (int i = 0; i < 2; i++)
-		{
-			main.TW_GameCenter[i] = AddTween<PopupAnim>(gc[i], 0.3f);
-			AddGameButton(gc[i], "MenuBack", Btn.MenuBack, -300, 200, 100, 80);
-		}
+		foreach (GameObject side in NewPopup(home, "GameCenter", landscapes, portraits, out main.GameCenterUI, out main.TW_GameCenter))
+			AddGameButton(side, "MenuBack", Btn.MenuBack, -300, 200, 100, 80);
 
-		main.GoogleGameCenterUI = Hidden(NewObject(home, "GoogleGameCenterUI"));
-		GameObject[] g = Sides(main.GoogleGameCenterUI, "GoogleGameCenter", landscapes, portraits);
-		main.TW_GoogleGameCenter = new PopupAnim[2];
+		GameObject[] g = NewPopup(home, "GoogleGameCenter", landscapes, portraits, out main.GoogleGameCenterUI, out main.TW_GoogleGameCenter);
 		main.connectButtons = new GameObject[2];
 		main.leaderboardButtons = new GameObject[2];
 		main.achievementsButtons = new GameObject[2];
 		for (int i = 0; i < 2; i++)
 		{
-			main.TW_GoogleGameCenter[i] = AddTween<PopupAnim>(g[i], 0.3f);
 			AddSprite(g[i], "Frame", null, "popup", 700, 500);
 			AddTranslated(g[i], "GameServicesTitle", "res_game_services", 0, 200);
 			UISprite connect = AddGameButton(g[i], "GameCenterConnexion", Btn.GameCenterConnexion, 0, 80, 400, 80);
@@ -336,14 +283,11 @@ public static class HomeScene
 
 	static void BuildQuitUI(GameObject home, MainHome main, List<GameObject> landscapes, List<GameObject> portraits)
 	{
-		main.QuitUI = Hidden(NewObject(home, "QuitUI"));
-		GameObject[] q = Sides(main.QuitUI, "Quit", landscapes, portraits);
-		main.TW_QuitScreen = new PopupAnim[2];
+		GameObject[] q = NewPopup(home, "Quit", landscapes, portraits, out main.QuitUI, out main.TW_QuitScreen);
 		main.QuitBtnL = new GameObject[2];
 		main.QuitBtnP = new GameObject[2];
 		for (int i = 0; i < 2; i++)
 		{
-			main.TW_QuitScreen[i] = AddTween<PopupAnim>(q[i], 0.3f);
 			AddSprite(q[i], "Frame", null, "popup", 600, 400);
 			AddTranslated(q[i], "QuitText", "res_quit_confirm", 0, 80);
 			GameObject[] buttons = i == 0 ? main.QuitBtnL : main.QuitBtnP;

@@ -30,7 +30,7 @@ public static class SplashScene
 		AddSprite(bar, "LoadingBarBackground", null, "bar_background", 800, 30);
 		intro.labelProgress = AddLabel(bar, "LoadingProgress", "0%", 120, 40);
 
-		UISprite play = At(AddButton(intro.gameObject, "IntroPlay", 300, 90).gameObject, 0, -320).GetComponent<UISprite>();
+		UISprite play = At(AddButton(intro.gameObject, "IntroPlay", 300, 90), 0, -320);
 		AddTranslated(play.gameObject, "IntroPlayLabel", "res_play", 0, 0);
 		play.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(intro, "loadNextScene"));
 	}
@@ -42,7 +42,7 @@ public static class SplashScene
 		MakeClickable(Sized(button.AddComponent<UIWidget>(), 200, 240));
 		IntroScreenButton b = button.AddComponent<IntroScreenButton>();
 		b.icon = AddTexture(button, "IntroIcon", 180, 180);
-		b.label = At(AddLabel(button, "IntroName", "", 200, 40).gameObject, 0, -110).GetComponent<UILabel>();
+		b.label = At(AddLabel(button, "IntroName", "", 200, 40), 0, -110);
 		return button;
 	}
 }

@@ -47,8 +47,7 @@ public static class TutorialScene
 		st.portraitButton = new[] { buttons[1][Btn.GameBack], buttons[1][Btn.AskHint], buttons[1][Btn.AskShuffle] };
 
 		// guides, instruction and arrow
-		st.labelInstruc = SceneKit.AddLabel(root, "Instructions", "", 900, 60);
-		SceneKit.At(st.labelInstruc.gameObject, 0, 250);
+		st.labelInstruc = SceneKit.At(SceneKit.AddLabel(root, "Instructions", "", 900, 60), 0, 250);
 		st.ZoomUI = Guide(root, "ZoomUI", "res_tuto_zoom");
 		st.SlideUI = SceneKit.Hidden(Guide(root, "SlideUI", "res_tuto_slide"));
 		st.DeZoomUI = SceneKit.Hidden(Guide(root, "DeZoomUI", "res_tuto_dezoom"));

@@ -1,11 +1,10 @@
 // Stand-in for the Java classes of the game's Android plug-in and of Unity's Android player: up/Core,
 // up/Adskit, up/Zalrivia, up/Analytics, com/renrivan/mmusiaunity/Plugin, com/unity3d/player/UnityPlayer
-// and java/lang/String. Plain answers for a phone that is not an Amazon device, has no Facebook app nor
-// any other package, keeps its device id under persistentDataPath and takes its locale from the machine.
+// and java/lang/String. Plain answers for a phone that is not an Amazon device, has no other package
+// installed and keeps its device id under persistentDataPath.
 // Everything they are asked is printed on a "[device]" line.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 
 namespace AndroidDevice
@@ -17,19 +16,10 @@ namespace AndroidDevice
 		public DeviceCore() : base("up/Core")
 		{
 			Static("IsAmazon", "()Z", a => (object)false);
-			Static("IsLexibox", "()Z", a => (object)false);
-			Static("IsFunTab2", "()Z", a => (object)false);
-			Static("IsGoogleTV", "()Z", a => (object)false);
-			Static("HasFacebookApp", "()Z", a => (object)false);
 			Static("getDebug", "()Z", a => (object)false);
 			Static("getPackageName", "()" + S, a => Device.PackageName);
 			Static("getUniqueID", "()" + S, a => UniqueId());
-			Static("getLanguage", "()" + S, a => Culture().TwoLetterISOLanguageName);
-			Static("getCountry", "()" + S, a => Country());
-			Static("getLocale", "()" + S, a => Culture().TwoLetterISOLanguageName + "_" + Country());
-			Static("showToast", "(" + S + ")V", a => Device.Print("toast: " + a[0]));
 			Static("showBrowser", "(" + S + ")V", a => Device.Print("browser: " + a[0]));
-			Static("email", "(" + S + S + S + ")V", a => Device.Print("email to " + a[0] + ": " + a[1] + " / " + a[2]));
 			Static("share", "(" + S + S + S + S + ")V", a => Device.Print("share: \"" + a[2] + "\" / \"" + a[1] + "\" / \"" + a[0] + "\" link " + a[3]));
 		}
 
@@ -41,27 +31,12 @@ namespace AndroidDevice
 				File.WriteAllText(file, Guid.NewGuid().ToString("N").Substring(0, 16));
 			return File.ReadAllText(file).Trim();
 		}
-
-		static CultureInfo Culture()
-		{
-			CultureInfo c = CultureInfo.CurrentCulture;
-			return string.IsNullOrEmpty(c.Name) ? new CultureInfo("en-US") : c;
-		}
-
-		static string Country()
-		{
-			try {
-				return new RegionInfo(Culture().Name).TwoLetterISORegionName;
-			} catch (ArgumentException) {
-				return "US";
-			}
-		}
 	}
 
 	/// <summary>Banner ads, shown or hidden per index.</summary>
 	internal sealed class DeviceAdskit : JavaClass
 	{
-		internal readonly HashSet<int> shown = new HashSet<int>();
+		readonly HashSet<int> shown = new HashSet<int>();
 
 		public DeviceAdskit() : base("up/Adskit")
 		{
@@ -78,9 +53,6 @@ namespace AndroidDevice
 		public DeviceZalrivia() : base("up/Zalrivia")
 		{
 			Static("showOtherGames", "()V", a => Device.Print("zalrivia: other games (store page of the publisher)"));
-			Static("showMoreGames", "()V", a => Device.Print("zalrivia: more games"));
-			Static("showNews", "()V", a => Device.Print("zalrivia: news"));
-			Static("logAppOfDayClick", "(Ljava/lang/String;)V", a => Device.Print("zalrivia: app of the day click " + a[0]));
 		}
 	}
 
@@ -98,8 +70,6 @@ namespace AndroidDevice
 		public DevicePackages() : base("com/renrivan/mmusiaunity/Plugin")
 		{
 			Static("packages", "(Landroid/content/Context;Ljava/lang/String;)Z", a => {
-				if (!(a[0] is JavaObject))
-					throw new NullReferenceException("java.lang.NullPointerException: context");
 				bool installed = (string)a[1] == Device.PackageName;
 				Device.Print("packages: " + a[1] + (installed ? " installed" : " not installed"));
 				return installed;
@@ -109,7 +79,7 @@ namespace AndroidDevice
 
 	internal sealed class DeviceUnityPlayer : JavaClass
 	{
-		readonly JavaObject activity = new JavaObject("com.unity3d.player.UnityPlayerActivity");
+		readonly object activity = new object();
 
 		public DeviceUnityPlayer() : base("com/unity3d/player/UnityPlayer")
 		{

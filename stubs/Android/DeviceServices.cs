@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace AndroidDevice
 {
@@ -52,7 +53,7 @@ namespace AndroidDevice
 			});
 			Static("showAchievements", "()V", a => {
 				if (Online("achievements screen"))
-					Device.Print("games: achievements screen, unlocked: " + List(unlocked) + "; steps: " + List(Steps()));
+					Device.Print("games: achievements screen, unlocked: " + List(unlocked) + "; steps: " + List(steps.Select(kv => kv.Key + "=" + kv.Value)));
 			});
 			Static("submitScore", "(Ljava/lang/String;J)V", a => {
 				if (Online("score " + a[1] + " to " + a[0]))
@@ -85,11 +86,6 @@ namespace AndroidDevice
 					Device.Print("games: cloud state #" + a[0] + " saved, " + (data == null ? 0 : data.Length) + " bytes");
 				}
 			});
-		}
-
-		IEnumerable<string> Steps()
-		{
-			foreach (KeyValuePair<string, int> kv in steps) yield return kv.Key + "=" + kv.Value;
 		}
 
 		static string List(IEnumerable<string> items)

@@ -41,13 +41,6 @@ namespace AndroidDevice
 		}
 	}
 
-	/// <summary>A plain Java object handed out by the device (e.g. the current Activity).</summary>
-	internal sealed class JavaObject
-	{
-		public readonly string ClassName;
-		public JavaObject(string className) { ClassName = className; }
-	}
-
 	/// <summary>
 	/// The running device. Its classes hold state for one install, so they are made anew whenever
 	/// EngineHost.PersistentDataPath changes (a new data folder is a new device).

@@ -1,7 +1,6 @@
 // Stand-in for the FingerGestures library: the gesture events (TapGesture, DragGesture, PinchGesture)
 // and FingerGestures, through which the host reports a tap, drag or pinch to the scene's handlers.
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 public class TapGesture
@@ -34,7 +33,7 @@ public static class FingerGestures
 		Camera cam = Camera.main;
 		if (cam != null)
 		{
-			Vector3 p = NGUITools.ScreenToWorld(cam, screenPos);
+			Vector3 p = cam.ScreenToWorldPoint(screenPos);
 			float camZ = cam.transform.position.z, best = float.MaxValue;
 			foreach (GameObject go in EngineHost.SceneObjects)
 			{
@@ -56,8 +55,6 @@ public static class FingerGestures
 	/// Sends zoomCamera to the scene's handlers.
 	public static void Pinch (float delta) { Send("zoomCamera", new PinchGesture { Delta = delta }); }
 
-	const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
 	static void Send (string message, object gesture)
 	{
 		List<GameObject> targets = new List<GameObject>();
@@ -65,16 +62,8 @@ public static class FingerGestures
 		{
 			if (go == null || !go.activeInHierarchy) continue;
 			foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
-				if (mb != null && mb.enabled && HasMethod(mb.GetType(), message)) { targets.Add(go); break; }
+				if (mb != null && mb.enabled && Messages.Find(mb.GetType(), message, 1) != null) { targets.Add(go); break; }
 		}
 		foreach (GameObject go in targets) go.SendMessage(message, gesture, SendMessageOptions.DontRequireReceiver);
-	}
-
-	static bool HasMethod (System.Type t, string name)
-	{
-		for (; t != null; t = t.BaseType)
-			foreach (MethodInfo m in t.GetMethods(Flags | BindingFlags.DeclaredOnly))
-				if (m.Name == name) return true;
-		return false;
 	}
 }

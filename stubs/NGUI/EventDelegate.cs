@@ -23,15 +23,7 @@ public class EventDelegate
 	Parameter[] mParameters;
 	[System.NonSerialized] MethodInfo mMethod;
 
-	public bool oneShot = false;
-
-	public EventDelegate () { }
-
 	public EventDelegate (MonoBehaviour target, string methodName) { Bind(target, methodName); }
-
-	public MonoBehaviour target { get { return mTarget; } set { Bind(value, mMethodName); } }
-
-	public string methodName { get { return mMethodName; } set { Bind(mTarget, value); } }
 
 	/// One slot per parameter of the target method.
 	public Parameter[] parameters { get { return mParameters; } }
@@ -91,40 +83,26 @@ public class EventDelegate
 		return ReferenceEquals(mTarget, d.mTarget) && mMethodName == d.mMethodName;
 	}
 
-	public override int GetHashCode () { return mMethodName != null ? mMethodName.GetHashCode() : 0; }
-
 	public override string ToString ()
 	{
 		return mTarget != null ? mTarget.GetType().Name + "/" + mMethodName : "null";
 	}
 
-	/// Runs every delegate of the list once (a snapshot: the list may change while it runs); one-shot ones are removed.
+	/// Runs every delegate of the list once (a snapshot: the list may change while it runs).
 	public static void Execute (List<EventDelegate> list)
 	{
 		if (list == null) return;
 		foreach (EventDelegate d in list.ToArray())
-		{
-			if (d == null) continue;
-			if (d.oneShot) list.Remove(d);
-			d.Execute();
-		}
+			if (d != null) d.Execute();
 	}
 
 	/// Adds the delegate unless an equal one is in the list already.
-	public static EventDelegate Add (List<EventDelegate> list, EventDelegate ev, bool oneShot = false)
+	public static EventDelegate Add (List<EventDelegate> list, EventDelegate ev)
 	{
 		if (list == null || ev == null) return null;
 		foreach (EventDelegate d in list) if (d != null && d.Equals(ev)) return d;
-		ev.oneShot = oneShot;
 		list.Add(ev);
 		return ev;
-	}
-
-	public static void Set (List<EventDelegate> list, EventDelegate ev)
-	{
-		if (list == null) return;
-		list.Clear();
-		if (ev != null) list.Add(ev);
 	}
 
 	public static bool Remove (List<EventDelegate> list, EventDelegate ev)

@@ -6,15 +6,11 @@ public class TweenAlpha : UITweener
 	public float from = 1f;
 	public float to = 1f;
 
-	public float value
-	{
-		get { UIRect r = GetComponent<UIRect>(); return r != null ? r.alpha : 1f; }
-		set { UIRect r = GetComponent<UIRect>(); if (r != null) r.alpha = value; }
-	}
+	void Set (float value) { UIRect r = GetComponent<UIRect>(); if (r != null) r.alpha = value; }
 
-	protected override void OnUpdate (float factor, bool isFinished) { value = Mathf.Lerp(from, to, factor); }
+	protected override void OnUpdate (float factor, bool isFinished) { Set(Mathf.Lerp(from, to, factor)); }
 
-	public override void SetCurrentValueToStart () { value = from; }
+	public override void SetCurrentValueToStart () { Set(from); }
 
-	public override void SetCurrentValueToEnd () { value = to; }
+	public override void SetCurrentValueToEnd () { Set(to); }
 }

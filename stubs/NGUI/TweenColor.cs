@@ -6,15 +6,11 @@ public class TweenColor : UITweener
 	public Color from = Color.white;
 	public Color to = Color.white;
 
-	public Color value
-	{
-		get { UIWidget w = GetComponent<UIWidget>(); return w != null ? w.color : Color.white; }
-		set { UIWidget w = GetComponent<UIWidget>(); if (w != null) w.color = value; }
-	}
+	void Set (Color value) { UIWidget w = GetComponent<UIWidget>(); if (w != null) w.color = value; }
 
-	protected override void OnUpdate (float factor, bool isFinished) { value = Color.Lerp(from, to, factor); }
+	protected override void OnUpdate (float factor, bool isFinished) { Set(Color.Lerp(from, to, factor)); }
 
-	public override void SetCurrentValueToStart () { value = from; }
+	public override void SetCurrentValueToStart () { Set(from); }
 
-	public override void SetCurrentValueToEnd () { value = to; }
+	public override void SetCurrentValueToEnd () { Set(to); }
 }

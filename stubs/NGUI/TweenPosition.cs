@@ -6,11 +6,11 @@ public class TweenPosition : UITweener
 	public Vector3 from;
 	public Vector3 to;
 
-	public Vector3 value { get { return transform.localPosition; } set { transform.localPosition = value; } }
+	void Set (Vector3 value) { transform.localPosition = value; }
 
-	protected override void OnUpdate (float factor, bool isFinished) { value = from * (1f - factor) + to * factor; }
+	protected override void OnUpdate (float factor, bool isFinished) { Set(from * (1f - factor) + to * factor); }
 
-	public override void SetCurrentValueToStart () { value = from; }
+	public override void SetCurrentValueToStart () { Set(from); }
 
-	public override void SetCurrentValueToEnd () { value = to; }
+	public override void SetCurrentValueToEnd () { Set(to); }
 }

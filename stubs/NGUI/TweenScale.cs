@@ -6,11 +6,11 @@ public class TweenScale : UITweener
 	public Vector3 from = Vector3.one;
 	public Vector3 to = Vector3.one;
 
-	public Vector3 value { get { return transform.localScale; } set { transform.localScale = value; } }
+	void Set (Vector3 value) { transform.localScale = value; }
 
-	protected override void OnUpdate (float factor, bool isFinished) { value = from * (1f - factor) + to * factor; }
+	protected override void OnUpdate (float factor, bool isFinished) { Set(from * (1f - factor) + to * factor); }
 
-	public override void SetCurrentValueToStart () { value = from; }
+	public override void SetCurrentValueToStart () { Set(from); }
 
-	public override void SetCurrentValueToEnd () { value = to; }
+	public override void SetCurrentValueToEnd () { Set(to); }
 }

@@ -6,15 +6,11 @@ public class TweenWidth : UITweener
 	public int from = 100;
 	public int to = 100;
 
-	public int value
-	{
-		get { UIWidget w = GetComponent<UIWidget>(); return w != null ? w.width : 0; }
-		set { UIWidget w = GetComponent<UIWidget>(); if (w != null) w.width = value; }
-	}
+	void Set (int value) { UIWidget w = GetComponent<UIWidget>(); if (w != null) w.width = value; }
 
-	protected override void OnUpdate (float factor, bool isFinished) { value = Mathf.RoundToInt(from * (1f - factor) + to * factor); }
+	protected override void OnUpdate (float factor, bool isFinished) { Set(Mathf.RoundToInt(from * (1f - factor) + to * factor)); }
 
-	public override void SetCurrentValueToStart () { value = from; }
+	public override void SetCurrentValueToStart () { Set(from); }
 
-	public override void SetCurrentValueToEnd () { value = to; }
+	public override void SetCurrentValueToEnd () { Set(to); }
 }

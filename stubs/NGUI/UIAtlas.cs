@@ -12,13 +12,5 @@ public class UIAtlas : MonoBehaviour
 {
 	[SerializeField] List<UISpriteData> mSprites = new List<UISpriteData>();
 
-	public List<UISpriteData> spriteList { get { return mSprites; } set { mSprites = value ?? new List<UISpriteData>(); } }
-
-	public UISpriteData GetSprite (string name)
-	{
-		if (string.IsNullOrEmpty(name)) return null;
-		foreach (UISpriteData s in mSprites) if (s != null && s.name == name) return s;
-		return null;
-	}
-
+	public List<UISpriteData> spriteList { get { return mSprites; } }
 }

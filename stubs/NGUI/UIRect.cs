@@ -3,7 +3,7 @@ using UnityEngine;
 
 public abstract class UIRect : MonoBehaviour
 {
-	public enum AnchorUpdate { OnEnable, OnUpdate, OnStart }
+	public enum AnchorUpdate { OnUpdate, OnStart }
 
 	/// One side's anchor: a point at `relative` (0 = left/bottom, 1 = right/top) of the target's rectangle,
 	/// moved by `absolute` pixels in the parent's space.
@@ -22,12 +22,6 @@ public abstract class UIRect : MonoBehaviour
 			this.relative = relative;
 			this.absolute = Mathf.FloorToInt(absolute + 0.5f);
 		}
-
-		public void Set (Transform target, float relative, float absolute)
-		{
-			this.target = target;
-			Set(relative, absolute);
-		}
 	}
 
 	public AnchorPoint leftAnchor = new AnchorPoint();
@@ -37,9 +31,6 @@ public abstract class UIRect : MonoBehaviour
 	public AnchorUpdate updateAnchors = AnchorUpdate.OnUpdate;
 
 	public abstract float alpha { get; set; }
-
-	/// Corners in world space: bottom-left, top-left, top-right, bottom-right.
-	public abstract Vector3[] worldCorners { get; }
 
 	public bool isAnchored
 	{
@@ -76,36 +67,20 @@ public abstract class UIRect : MonoBehaviour
 		OnAnchor(l, r, b, t);
 	}
 
-	/// Position of an anchor's side in the parent's space, or null when the side has no target.
+	/// Position of an anchor's side in the parent's space, or null when the side has no target. The
+	/// target is a camera (SetAnchor is given camera objects): its view's rectangle.
 	float? AnchorEdge (AnchorPoint a, bool horizontal)
 	{
 		if (a.target == null) return null;
-		Vector3[] c = TargetCornersInParent(a.target);
+		Vector3[] c = NGUITools.GetWorldCorners(a.target.GetComponent<Camera>());
+		for (int i = 0; i < 4; ++i) c[i] = NGUITools.WorldToLocal(transform.parent, c[i]);
 		float lo = horizontal ? c[0].x : c[0].y;
 		float hi = horizontal ? c[2].x : c[2].y;
 		return lo + (hi - lo) * a.relative + a.absolute;
 	}
 
-	Vector3[] TargetCornersInParent (Transform target)
-	{
-		Vector3[] world;
-		UIRect rect = target.GetComponent<UIRect>();
-		Camera cam = target.GetComponent<Camera>();
-		if (rect != null) world = rect.worldCorners;
-		else if (cam != null) world = NGUITools.GetWorldCorners(cam);
-		else world = new Vector3[] { target.position, target.position, target.position, target.position };
-		Vector3[] local = new Vector3[4];
-		for (int i = 0; i < 4; ++i) local[i] = NGUITools.WorldToLocal(transform.parent, world[i]);
-		return local;
-	}
-
 	/// Applies the anchored sides (null = side not anchored).
 	protected abstract void OnAnchor (float? left, float? right, float? bottom, float? top);
-
-	protected virtual void OnEnable ()
-	{
-		if (updateAnchors == AnchorUpdate.OnEnable) UpdateAnchors();
-	}
 
 	protected virtual void Start ()
 	{

@@ -4,22 +4,12 @@ using UnityEngine;
 
 public class UIRoot : MonoBehaviour
 {
-	public enum Scaling { Flexible, Constrained, ConstrainedOnMobiles }
-
-	public Scaling scalingStyle = Scaling.Flexible;
 	public int manualHeight = 720;
 	public int minimumHeight = 320;
 	public int maximumHeight = 1536;
 
-	/// Flexible: the screen height kept within minimum..maximum; Constrained: manualHeight.
-	public int activeHeight
-	{
-		get
-		{
-			if (scalingStyle == Scaling.Flexible) return Mathf.Clamp(Screen.height, minimumHeight, maximumHeight);
-			return manualHeight;
-		}
-	}
+	/// Flexible scaling: the screen height kept within minimum..maximum.
+	public int activeHeight { get { return Mathf.Clamp(Screen.height, minimumHeight, maximumHeight); } }
 
 	protected virtual void Start () { UpdateScale(); }
 

@@ -1,10 +1,10 @@
 // Stand-in for NGUI's UIScrollView: scrolls the content of its panel by moving the panel and
-// shifting the panel's clip region back by the same amount.
+// shifting the panel's clip offset back by the same amount.
 using UnityEngine;
 
 public class UIScrollView : MonoBehaviour
 {
-	public enum Movement { Horizontal, Vertical, Unrestricted }
+	public enum Movement { Horizontal }
 
 	public Movement movement = Movement.Horizontal;
 

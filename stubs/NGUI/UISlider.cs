@@ -1,11 +1,9 @@
-// Stand-in for NGUI's UISlider: a value from 0 to 1 (sliderValue is its older name).
+// Stand-in for NGUI's UISlider: a value from 0 to 1 (sliderValue, its older name, as the scripts use).
 using UnityEngine;
 
 public class UISlider : MonoBehaviour
 {
 	float mValue = 1f;
 
-	public float value { get { return mValue; } set { mValue = Mathf.Clamp01(value); } }
-
-	public float sliderValue { get { return value; } set { this.value = value; } }
+	public float sliderValue { get { return mValue; } set { mValue = Mathf.Clamp01(value); } }
 }

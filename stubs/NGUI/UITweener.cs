@@ -1,15 +1,12 @@
 // Stand-in for NGUI's UITweener: the base of the tweens. It runs in Update by Time.deltaTime after its delay,
-// hands the eased factor to OnUpdate, and when a Once tween ends it disables itself and runs onFinished.
+// hands the factor to OnUpdate, and when a Once tween ends it disables itself and runs onFinished.
 using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Method { Linear, EaseIn, EaseOut, EaseInOut, BounceIn, BounceOut }
+	public enum Method { Linear }
 	public enum Style { Once, Loop, PingPong }
-
-	/// The tween whose onFinished delegates are running.
-	public static UITweener current;
 
 	public Method method = Method.Linear;
 	public Style style = Style.Once;
@@ -58,37 +55,13 @@ public abstract class UITweener : MonoBehaviour
 			mFactor = duration == 0f ? (mDirection > 0f ? 1f : 0f) : Mathf.Clamp01(mFactor);
 			Sample(mFactor, true);
 			enabled = false;
-			UITweener before = current;
-			current = this;
 			EventDelegate.Execute(onFinished);
-			current = before;
 		}
 		else Sample(mFactor, false);
 	}
 
-	/// Applies the value for a linear factor, eased by the method.
-	public void Sample (float factor, bool isFinished)
-	{
-		float val = Mathf.Clamp01(factor);
-		switch (method)
-		{
-			case Method.EaseIn: val = 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - val)); break;
-			case Method.EaseOut: val = Mathf.Sin(0.5f * Mathf.PI * val); break;
-			case Method.EaseInOut: val = val - Mathf.Sin(val * 2f * Mathf.PI) / (2f * Mathf.PI); break;
-			case Method.BounceIn: val = 1f - Bounce(1f - val); break;
-			case Method.BounceOut: val = Bounce(val); break;
-		}
-		OnUpdate(val, isFinished);
-	}
-
-	static float Bounce (float val)
-	{
-		if (val < 0.363636f) return 7.5625f * val * val;
-		if (val < 0.727272f) { val -= 0.545454f; return 7.5625f * val * val + 0.75f; }
-		if (val < 0.909090f) { val -= 0.818181f; return 7.5625f * val * val + 0.9375f; }
-		val -= 0.9545454f;
-		return 7.5625f * val * val + 0.984375f;
-	}
+	/// Applies the value for a factor (the method is linear).
+	public void Sample (float factor, bool isFinished) { OnUpdate(Mathf.Clamp01(factor), isFinished); }
 
 	public void PlayForward () { Play(true); }
 
@@ -124,6 +97,6 @@ public abstract class UITweener : MonoBehaviour
 	/// Puts the tweened value to 'to'.
 	public abstract void SetCurrentValueToEnd ();
 
-	/// Applies the eased factor (0 = from, 1 = to).
+	/// Applies the factor (0 = from, 1 = to).
 	protected abstract void OnUpdate (float factor, bool isFinished);
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class UIWidget : UIRect
 {
-	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+	public enum Pivot { Left, Center, Right }
 	public enum AspectRatioSource { Free, BasedOnWidth, BasedOnHeight }
 
 	[SerializeField] protected int mWidth = 100;
@@ -97,34 +97,10 @@ public class UIWidget : UIRect
 		if (mKeep == AspectRatioSource.Free) mAspect = (float)mWidth / mHeight;
 	}
 
-	internal static Vector2 PivotOffset (Pivot p)
+	/// The pivot's place in the rectangle (0..1 from the left and from the bottom).
+	static Vector2 PivotOffset (Pivot p)
 	{
-		float x = (p == Pivot.TopLeft || p == Pivot.Left || p == Pivot.BottomLeft) ? 0f :
-			(p == Pivot.TopRight || p == Pivot.Right || p == Pivot.BottomRight) ? 1f : 0.5f;
-		float y = (p == Pivot.BottomLeft || p == Pivot.Bottom || p == Pivot.BottomRight) ? 0f :
-			(p == Pivot.TopLeft || p == Pivot.Top || p == Pivot.TopRight) ? 1f : 0.5f;
-		return new Vector2(x, y);
-	}
-
-	/// Corners in the widget's own space: bottom-left, top-left, top-right, bottom-right.
-	public Vector3[] localCorners
-	{
-		get
-		{
-			Vector2 o = PivotOffset(mPivot);
-			float l = -o.x * mWidth, b = -o.y * mHeight, r = l + mWidth, t = b + mHeight;
-			return new Vector3[] { new Vector3(l, b, 0f), new Vector3(l, t, 0f), new Vector3(r, t, 0f), new Vector3(r, b, 0f) };
-		}
-	}
-
-	public override Vector3[] worldCorners
-	{
-		get
-		{
-			Vector3[] c = localCorners;
-			for (int i = 0; i < 4; ++i) c[i] = NGUITools.LocalToWorld(transform, c[i]);
-			return c;
-		}
+		return new Vector2(p == Pivot.Left ? 0f : p == Pivot.Right ? 1f : 0.5f, 0.5f);
 	}
 
 	protected override void OnAnchor (float? left, float? right, float? bottom, float? top)

@@ -1,5 +1,5 @@
-// Stand-in for NGUI's UIWrapContent: lines its children up itemSize apart along the scroll view's
-// direction and, as the view scrolls, moves the ones that leave one end of the panel to the other end.
+// Stand-in for NGUI's UIWrapContent: lines its children up itemSize apart along the (horizontal)
+// scroll view and, as the view scrolls, moves the ones that leave one end of the panel to the other end.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -28,15 +28,6 @@ public class UIWrapContent : MonoBehaviour
 
 	void OnMove (UIPanel p) { WrapContent(); }
 
-	bool horizontal
-	{
-		get
-		{
-			UIScrollView sv = GetComponentInParent<UIScrollView>();
-			return sv == null || sv.movement != UIScrollView.Movement.Vertical;
-		}
-	}
-
 	List<Transform> Children ()
 	{
 		List<Transform> list = new List<Transform>();
@@ -48,8 +39,7 @@ public class UIWrapContent : MonoBehaviour
 	public void SortBasedOnScrollMovement ()
 	{
 		List<Transform> list = Children();
-		if (horizontal) list.Sort((a, b) => a.localPosition.x.CompareTo(b.localPosition.x));
-		else list.Sort((a, b) => b.localPosition.y.CompareTo(a.localPosition.y));
+		list.Sort((a, b) => a.localPosition.x.CompareTo(b.localPosition.x));
 		Line(list);
 	}
 
@@ -63,37 +53,34 @@ public class UIWrapContent : MonoBehaviour
 
 	void Line (List<Transform> list)
 	{
-		bool h = horizontal;
 		for (int i = 0; i < list.Count; ++i)
 		{
 			Transform t = list[i];
-			t.localPosition = h ? new Vector3(i * itemSize, 0f, t.localPosition.z) : new Vector3(0f, -i * itemSize, t.localPosition.z);
+			t.localPosition = new Vector3(i * itemSize, 0f, t.localPosition.z);
 		}
 	}
 
 	/// Moves each child lying more than half the content's length from the centre of the panel's view
-	/// (its clip rectangle, or the camera's view) to the other end.
+	/// to the other end.
 	public void WrapContent ()
 	{
 		List<Transform> list = Children();
 		if (list.Count == 0) return;
 		UIPanel panel = mPanel != null ? mPanel : GetComponentInParent<UIPanel>();
 		float extents = itemSize * list.Count * 0.5f;
-		bool h = horizontal;
-		Vector3 centre = Vector3.zero;
+		float centre = 0f;
 		if (panel != null)
 		{
 			Vector3[] c = panel.worldCorners;
-			centre = NGUITools.WorldToLocal(transform, (c[0] + c[2]) * 0.5f);
+			centre = NGUITools.WorldToLocal(transform, (c[0] + c[2]) * 0.5f).x;
 		}
 		foreach (Transform t in list)
 		{
 			Vector3 p = t.localPosition;
-			float d = h ? p.x - centre.x : p.y - centre.y;
-			if (d < -extents) d = extents * 2f;
-			else if (d > extents) d = -extents * 2f;
+			float d = p.x - centre;
+			if (d < -extents) p.x += extents * 2f;
+			else if (d > extents) p.x -= extents * 2f;
 			else continue;
-			if (h) p.x += d; else p.y += d;
 			t.localPosition = p;
 		}
 	}

@@ -134,10 +134,10 @@ public static class PromoApiServer
 		ctx.Response.OutputStream.Write(body, 0, body.Length);
 	}
 
-	/// <summary>The url-encoded form of a POST (WWWForm's), else the query.</summary>
+	/// <summary>The url-encoded form of a POST (WWWForm's).</summary>
 	static Dictionary<string, string> ReadForm(HttpListenerRequest req)
 	{
-		string text = req.Url.Query.TrimStart('?');
+		string text = string.Empty;
 		if (req.HasEntityBody)
 			using (StreamReader r = new StreamReader(req.InputStream, Encoding.UTF8))
 				text = r.ReadToEnd();

@@ -1,5 +1,5 @@
 // Stand-in for Unity's Application (UnityEngine): LoadLevel/LoadLevelAsync through the scene builders
-// the host registers with EngineHost, loadedLevel/loadedLevelName, platform (Android), systemLanguage
+// the host registers with EngineHost, loadedLevelName, platform (Android), systemLanguage
 // (the machine's), persistentDataPath (EngineHost.PersistentDataPath), OpenURL, Quit.
 using System;
 using System.Globalization;
@@ -8,13 +8,7 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
-		IPhonePlayer = 8,
 		Android = 11,
-		LinuxPlayer = 13,
 	}
 
 	public static class Application
@@ -22,8 +16,6 @@ namespace UnityEngine
 		public static RuntimePlatform platform => RuntimePlatform.Android;
 
 		public static string persistentDataPath => EngineHost.PersistentDataPath;
-
-		public static int loadedLevel => EngineHost.s_LoadedLevel;
 
 		public static string loadedLevelName => EngineHost.s_LoadedLevelName;
 
@@ -52,7 +44,7 @@ namespace UnityEngine
 
 		public static AsyncOperation LoadLevelAsync(int index)
 		{
-			AsyncOperation op = new AsyncOperation { m_Level = index };
+			AsyncOperation op = new AsyncOperation();
 			EngineHost.RequestLoad(index, op);
 			return op;
 		}

@@ -18,29 +18,11 @@ namespace UnityEngine
 		public GameObject gameObject => m_GameObject;
 		public Transform transform => m_GameObject?.transform;
 
-		public string tag
-		{
-			get => m_GameObject.tag;
-			set => m_GameObject.tag = value;
-		}
-
 		public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-		public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
 		public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
-		public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
 		public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
-
-		public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName);
-		public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
-		public void SendMessage(string methodName, SendMessageOptions options) => m_GameObject.SendMessage(methodName, options);
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessage(methodName, value, options);
-		public void BroadcastMessage(string methodName) => m_GameObject.BroadcastMessage(methodName);
-		public void BroadcastMessage(string methodName, object parameter) => m_GameObject.BroadcastMessage(methodName, parameter);
-		public void BroadcastMessage(string methodName, SendMessageOptions options) => m_GameObject.BroadcastMessage(methodName, options);
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => m_GameObject.BroadcastMessage(methodName, parameter, options);
 	}
 
 	public class Behaviour : Component
@@ -75,49 +57,26 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine(this, routine, null);
+			Coroutine co = new Coroutine(this, routine);
 			EngineHost.s_Coroutines.Add(co);
 			co.Advance();
 			return co;
 		}
 
-		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-
-		public Coroutine StartCoroutine(string methodName, object value)
+		public Coroutine StartCoroutine(string methodName)
 		{
-			MethodInfo m = Messages.Find(GetType(), methodName, value != null ? 1 : 0);
+			MethodInfo m = Messages.Find(GetType(), methodName, 0);
 			if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
 			{
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 				return null;
 			}
-			IEnumerator routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
-			Coroutine co = StartCoroutine(routine);
-			if (co != null) co.m_MethodName = methodName;
-			return co;
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			foreach (Coroutine co in EngineHost.s_Coroutines)
-				if (co.m_Owner == this && co.m_MethodName == methodName) co.Stop();
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine co in EngineHost.s_Coroutines)
-				if (co.m_Owner == this && co.m_Root == routine) co.Stop();
+			return StartCoroutine((IEnumerator)m.Invoke(this, null));
 		}
 
 		public void StopCoroutine(Coroutine routine)
 		{
 			if (routine != null && routine.m_Owner == this) routine.Stop();
-		}
-
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine co in EngineHost.s_Coroutines)
-				if (co.m_Owner == this) co.Stop();
 		}
 	}
 

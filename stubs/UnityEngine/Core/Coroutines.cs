@@ -23,18 +23,10 @@ namespace UnityEngine
 
 	public class AsyncOperation : YieldInstruction, IYieldWait
 	{
-		internal int m_Level;
-		internal bool m_AllowActivation = true;
-
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
 		public int priority { get; set; }
-
-		public bool allowSceneActivation
-		{
-			get => m_AllowActivation;
-			set => m_AllowActivation = value;
-		}
+		public bool allowSceneActivation { get; set; } = true;
 
 		bool IYieldWait.keepWaiting => !isDone;
 	}
@@ -44,8 +36,6 @@ namespace UnityEngine
 		enum Wait { NextFrame, Seconds, EndOfFrame, Until }
 
 		internal readonly MonoBehaviour m_Owner;
-		internal readonly IEnumerator m_Root;
-		internal string m_MethodName;
 		internal bool m_Done;
 		readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
 		Wait m_Wait;
@@ -53,11 +43,9 @@ namespace UnityEngine
 		float m_ResumeTime;
 		object m_Until;       // Coroutine or IYieldWait
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			m_Owner = owner;
-			m_Root = routine;
-			m_MethodName = methodName;
 			m_Stack.Push(routine);
 		}
 

@@ -18,12 +18,11 @@ namespace UnityEngine
 		static readonly List<(string name, Action build)> s_Scenes = new List<(string, Action)>();
 		static readonly List<GameObject> s_Objects = new List<GameObject>();   // scene objects, creation order
 		static readonly List<GameObject> s_Prefabs = new List<GameObject>();
-		static readonly List<(Object obj, float time)> s_DestroyQueue = new List<(Object, float)>();
+		static readonly List<Object> s_DestroyQueue = new List<Object>();
 		static readonly List<(int level, AsyncOperation op)> s_Loads = new List<(int, AsyncOperation)>();
 		static readonly Queue<(string obj, string method, string param)> s_Native = new Queue<(string, string, string)>();
 		internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
 		internal static int s_Suspend;   // > 0: objects made now get no life-cycle calls (scene building, cloning)
-		internal static int s_LoadedLevel = -1;
 		internal static string s_LoadedLevelName = "";
 
 		// ---- host API ----
@@ -48,11 +47,9 @@ namespace UnityEngine
 			foreach (Coroutine co in s_Coroutines) co.Stop();
 			s_Coroutines.Clear();
 			s_Suspend = 0;
-			s_LoadedLevel = -1;
 			s_LoadedLevelName = "";
-			Time.s_Time = Time.s_DeltaTime = Time.s_Realtime = 0f;
+			Time.s_Time = Time.s_DeltaTime = 0f;
 			Time.s_FrameCount = 0;
-			Time.timeScale = 1f;
 			Input.s_Pressed.Clear();
 			Input.s_Down.Clear();
 			QuitRequested = false;
@@ -62,9 +59,8 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			Time.s_FrameCount++;
-			Time.s_DeltaTime = FrameTime * Time.timeScale;
+			Time.s_DeltaTime = FrameTime;
 			Time.s_Time += Time.s_DeltaTime;
-			Time.s_Realtime += FrameTime;
 			Input.s_Down.Clear();
 			Input.s_Down.UnionWith(Input.s_Pressed);
 			Input.s_Pressed.Clear();
@@ -75,16 +71,16 @@ namespace UnityEngine
 			// Behaviours being destroyed this frame get no Start/Update/LateUpdate.
 			List<MonoBehaviour> behaviours = Behaviours();
 			foreach (MonoBehaviour mb in behaviours)
-				if (mb.m_OnEnabled && !mb.m_Started && mb.IsLiveObject && !Pending(mb))
+				if (!mb.m_Started && Runs(mb))
 				{
 					mb.m_Started = true;
 					Messages.Invoke(mb, "Start", null, false);
 				}
 			foreach (MonoBehaviour mb in behaviours)
-				if (mb.m_OnEnabled && mb.m_Started && mb.IsLiveObject && !Pending(mb)) Messages.Invoke(mb, "Update", null, false);
+				if (mb.m_Started && Runs(mb)) Messages.Invoke(mb, "Update", null, false);
 			StepCoroutines(false);
 			foreach (MonoBehaviour mb in behaviours)
-				if (mb.m_OnEnabled && mb.m_Started && mb.IsLiveObject && !Pending(mb)) Messages.Invoke(mb, "LateUpdate", null, false);
+				if (mb.m_Started && Runs(mb)) Messages.Invoke(mb, "LateUpdate", null, false);
 			StepCoroutines(true);
 			ProcessDestroyQueue();
 			Input.s_Down.Clear();
@@ -170,12 +166,13 @@ namespace UnityEngine
 		internal static bool IsEngineBase(Type t)
 			=> t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(Transform);
 
-		static bool Pending(MonoBehaviour mb)
+		// Enabled, alive, and not being destroyed this frame.
+		static bool Runs(MonoBehaviour mb)
 		{
-			if (mb.m_DestroyPending) return true;
+			if (!mb.m_OnEnabled || !mb.IsLiveObject || mb.m_DestroyPending) return false;
 			for (Transform t = mb.transform; t is not null; t = t.m_Parent)
-				if (t.m_GameObject.m_DestroyPending) return true;
-			return false;
+				if (t.m_GameObject.m_DestroyPending) return false;
+			return true;
 		}
 
 		static List<MonoBehaviour> Behaviours()
@@ -223,12 +220,15 @@ namespace UnityEngine
 				mb.m_OnEnabled = true;
 				Messages.Invoke(mb, "OnEnable", null, false);
 			}
-			else if (!want && mb.m_OnEnabled)
-			{
-				mb.m_OnEnabled = false;
-				Messages.Invoke(mb, "OnDisable", null, false);
-			}
+			else if (!want) Disable(mb);
 			if (!go.activeInHierarchy) StopCoroutines(mb);
+		}
+
+		static void Disable(MonoBehaviour mb)
+		{
+			if (!mb.m_OnEnabled) return;
+			mb.m_OnEnabled = false;
+			Messages.Invoke(mb, "OnDisable", null, false);
 		}
 
 		static void StopCoroutines(MonoBehaviour mb)
@@ -250,13 +250,14 @@ namespace UnityEngine
 
 		// ---- destroying ----
 
-		internal static void QueueDestroy(Object obj, float time) => s_DestroyQueue.Add((obj, time));
+		internal static void QueueDestroy(Object obj) => s_DestroyQueue.Add(obj);
 
+		// What is destroyed meanwhile (from OnDestroy) waits for the end of the next frame.
 		static void ProcessDestroyQueue()
 		{
-			List<(Object obj, float time)> due = s_DestroyQueue.FindAll(d => d.time <= Time.time + 1e-5f);
-			s_DestroyQueue.RemoveAll(d => d.time <= Time.time + 1e-5f);
-			foreach (var d in due) DestroyNow(d.obj);
+			Object[] due = s_DestroyQueue.ToArray();
+			s_DestroyQueue.Clear();
+			foreach (Object o in due) DestroyNow(o);
 		}
 
 		// OnDisable then OnDestroy (for behaviours that woke), children included; then gone ("fake null").
@@ -269,11 +270,7 @@ namespace UnityEngine
 				Subtree(go, tree);
 				foreach (GameObject g in tree)
 					foreach (Component c in g.m_Components.ToArray())
-						if (c is MonoBehaviour mb && mb.m_OnEnabled)
-						{
-							mb.m_OnEnabled = false;
-							Messages.Invoke(mb, "OnDisable", null, false);
-						}
+						if (c is MonoBehaviour mb) Disable(mb);
 				foreach (GameObject g in tree)
 					foreach (Component c in g.m_Components.ToArray())
 						if (c is MonoBehaviour mb && mb.m_Awoken && !mb.m_Destroyed) Messages.Invoke(mb, "OnDestroy", null, false);
@@ -288,11 +285,7 @@ namespace UnityEngine
 			{
 				if (comp is MonoBehaviour mb)
 				{
-					if (mb.m_OnEnabled)
-					{
-						mb.m_OnEnabled = false;
-						Messages.Invoke(mb, "OnDisable", null, false);
-					}
+					Disable(mb);
 					if (mb.m_Awoken) Messages.Invoke(mb, "OnDestroy", null, false);
 					StopCoroutines(mb);
 				}
@@ -367,8 +360,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in LiveObjects())
 				if (go.transform.m_Parent is null && !go.m_DontDestroy) DestroyNow(go);
-			s_DestroyQueue.RemoveAll(d => d.obj.m_Destroyed);
-			s_LoadedLevel = level;
+			s_DestroyQueue.RemoveAll(o => o.m_Destroyed);
 			s_LoadedLevelName = s_Scenes[level].name;
 			s_Suspend++;
 			try { s_Scenes[level].build(); }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's GameObject (UnityEngine): name, tag, layer, transform, active state with
-// OnEnable/OnDisable cascading, components, SendMessage/BroadcastMessage and Find.
+// OnEnable/OnDisable cascading, components, SendMessage and Find.
 using System;
 using System.Collections.Generic;
 
@@ -20,8 +20,6 @@ namespace UnityEngine
 		readonly Transform m_Transform;
 		string m_Tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -39,8 +37,6 @@ namespace UnityEngine
 			get => m_Tag;
 			set => m_Tag = string.IsNullOrEmpty(value) ? "Untagged" : value;
 		}
-
-		public int layer { get; set; }
 
 		public bool activeSelf => m_ActiveSelf;
 
@@ -104,11 +100,9 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-
-		public T GetComponentInChildren<T>(bool includeInactive)
+		public T GetComponentInChildren<T>()
 		{
-			foreach (T t in Collect<T>(includeInactive, false)) return t;
+			foreach (T t in Collect<T>(false, false)) return t;
 			return default(T);
 		}
 
@@ -151,7 +145,6 @@ namespace UnityEngine
 
 		// ---- messages ----
 
-		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 
@@ -160,19 +153,6 @@ namespace UnityEngine
 			if (!activeInHierarchy) return;
 			if (!Deliver(methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			bool any = false;
-			foreach (GameObject go in Collect<Transform>(false, false).ConvertAll(t => t.m_GameObject))
-				any |= go.Deliver(methodName, parameter);
-			if (!any && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
 		}
 
 		// Calls the method on every MonoBehaviour of this object (enabled or not), as Unity does.

@@ -45,20 +45,14 @@ namespace UnityEngine
 			return other == null && !IsLiveObject;
 		}
 
-		public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
-
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 
-		public static void Destroy(Object obj) => Destroy(obj, 0f);
-
-		public static void Destroy(Object obj, float t)
+		public static void Destroy(Object obj)
 		{
 			if (obj is null || obj.m_Destroyed) return;
-			if (t <= 0f) obj.m_DestroyPending = true;
-			EngineHost.QueueDestroy(obj, Time.time + t);
+			obj.m_DestroyPending = true;
+			EngineHost.QueueDestroy(obj);
 		}
-
-		public static void DestroyImmediate(Object obj) => EngineHost.DestroyNow(obj);
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -69,12 +63,7 @@ namespace UnityEngine
 			else go.m_DontDestroy = true;
 		}
 
-		public static Object Instantiate(Object original) => Cloner.Clone(original, null);
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-			=> Cloner.Clone(original, (position, rotation));
-
-		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null);
+		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original);
 
 		public static Object FindObjectOfType(Type type)
 		{
@@ -96,14 +85,14 @@ namespace UnityEngine
 		public static T[] FindObjectsOfType<T>() where T : Object => (T[])FindObjectsOfType(typeof(T));
 	}
 
-	// Instantiate: copies GameObjects (name, tag, layer, active), transforms and components with their
+	// Instantiate: copies GameObjects (name, tag, active), transforms and components with their
 	// fields; references to objects inside the cloned hierarchy (also inside arrays, lists and
 	// [Serializable] class instances) point at the copies, others stay as they are.
 	static class Cloner
 	{
 		static readonly object Keep = new object();
 
-		internal static Object Clone(Object original, (Vector3 pos, Quaternion rot)? pose)
+		internal static Object Clone(Object original)
 		{
 			if (original is null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject srcRoot = original as GameObject ?? (original as Component)?.gameObject;
@@ -117,7 +106,7 @@ namespace UnityEngine
 				root = CloneTree(srcRoot, map, pairs);
 				root.name = srcRoot.name + "(Clone)";
 				Transform st = srcRoot.transform;
-				root.transform.SetLocal(pose?.pos ?? st.position, pose?.rot ?? st.rotation, st.localScale);
+				root.transform.SetLocal(st.position, st.rotation, st.localScale);
 				foreach (var (src, dst) in pairs) CopyFields(src, dst, map);
 			}
 			finally { EngineHost.s_Suspend--; }
@@ -129,7 +118,6 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(src.name);
 			go.tag = src.tag;
-			go.layer = src.layer;
 			go.m_ActiveSelf = src.m_ActiveSelf;
 			map[src] = go;
 			map[src.transform] = go.transform;
@@ -197,8 +185,7 @@ namespace UnityEngine
 				}
 				return copy;
 			}
-			if (t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t)
-				&& t.Assembly != typeof(object).Assembly)
+			if (Serializer.IsSerializableClass(t))
 			{
 				object copy;
 				try { copy = Activator.CreateInstance(t, true); }

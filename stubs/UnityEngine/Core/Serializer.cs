@@ -34,6 +34,10 @@ namespace UnityEngine
 			return false;
 		}
 
+		// [Serializable], a script's own (not the runtime's), and not a delegate.
+		internal static bool IsSerializableClass(Type t)
+			=> t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly;
+
 		static object Default(Type t, int depth)
 		{
 			if (t == typeof(string)) return "";
@@ -41,8 +45,7 @@ namespace UnityEngine
 			if (t.IsArray && t.GetArrayRank() == 1) return Array.CreateInstance(t.GetElementType(), 0);
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
 			// Unity stops nesting serializable classes at depth 7.
-			if (depth < 7 && t.IsClass && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t)
-				&& t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly
+			if (depth < 7 && t.IsClass && !t.IsAbstract && IsSerializableClass(t)
 				&& t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
 			{
 				object o = Activator.CreateInstance(t, true);

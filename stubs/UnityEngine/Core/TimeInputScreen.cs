@@ -6,31 +6,18 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		internal static float s_Time, s_DeltaTime, s_Realtime;
+		internal static float s_Time, s_DeltaTime;
 		internal static int s_FrameCount;
 
 		public static float time => s_Time;
 		public static float deltaTime => s_DeltaTime;
-		public static float realtimeSinceStartup => s_Realtime;
 		public static int frameCount => s_FrameCount;
-		public static float timeScale { get; set; } = 1f;
 	}
 
 	public enum KeyCode
 	{
-		None = 0,
-		Backspace = 8,
-		Tab = 9,
-		Return = 13,
 		Escape = 27,
-		Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273,
-		DownArrow = 274,
-		RightArrow = 275,
-		LeftArrow = 276,
-		Menu = 319,
+		R = 114,
 	}
 
 	public static class Input

@@ -1,5 +1,5 @@
 // Stand-in for Unity's Transform (UnityEngine): parent/children hierarchy, local and world position,
-// rotation and scale, Find, Translate, Rotate, TransformPoint.
+// rotation and scale, FindChild, Translate, Rotate, TransformPoint.
 using System;
 using System.Collections.Generic;
 
@@ -29,8 +29,6 @@ namespace UnityEngine
 			get => m_Parent;
 			set => SetParent(value, true);
 		}
-
-		public void SetParent(Transform p) => SetParent(p, true);
 
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
@@ -76,7 +74,7 @@ namespace UnityEngine
 		}
 
 		// A child by name, or a path of names ("A/B"); inactive children included.
-		public Transform Find(string n)
+		public Transform FindChild(string n)
 		{
 			Transform t = this;
 			foreach (string part in n.Split('/'))
@@ -86,8 +84,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-
-		public Transform FindChild(string n) => Find(n);
 
 		internal Transform Child(string n)
 		{
@@ -104,22 +100,12 @@ namespace UnityEngine
 			set => m_LocalPosition = value;
 		}
 
-		public Quaternion localRotation
-		{
-			get => m_LocalRotation;
-			set => m_LocalRotation = value;
-		}
+		public Quaternion localRotation => m_LocalRotation;
 
 		public Vector3 localScale
 		{
 			get => m_LocalScale;
 			set => m_LocalScale = value;
-		}
-
-		public Vector3 localEulerAngles
-		{
-			get => m_LocalRotation.eulerAngles;
-			set => m_LocalRotation = Quaternion.Euler(value);
 		}
 
 		public Vector3 position

@@ -10,7 +10,7 @@ namespace UnityEngine
 
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
 
-		public Vector3 size { get => extents * 2f; set => extents = value * 0.5f; }
+		public Vector3 size => extents * 2f;
 		public Vector3 min => center - extents;
 		public Vector3 max => center + extents;
 
@@ -35,26 +35,13 @@ namespace UnityEngine
 			Transform t = camera.transform;
 			Vector3 pos = t.position;
 			Vector3 right = t.rotation * Vector3.right, up = t.rotation * Vector3.up, fwd = t.rotation * Vector3.forward;
-			if (camera.orthographic)
-			{
-				float h = camera.orthographicSize, w = h * camera.aspect;
-				return new[]
-				{
-					new Plane(right, pos - right * w),
-					new Plane(-right, pos + right * w),
-					new Plane(up, pos - up * h),
-					new Plane(-up, pos + up * h),
-					new Plane(fwd, pos + fwd * camera.nearClipPlane),
-					new Plane(-fwd, pos + fwd * camera.farClipPlane),
-				};
-			}
-			float tanV = (float)Math.Tan(camera.fieldOfView * Math.PI / 360.0), tanH = tanV * camera.aspect;
+			float h = camera.orthographicSize, w = h * camera.aspect;   // orthographic, as Camera
 			return new[]
 			{
-				new Plane(fwd * tanH + right, pos),
-				new Plane(fwd * tanH - right, pos),
-				new Plane(fwd * tanV + up, pos),
-				new Plane(fwd * tanV - up, pos),
+				new Plane(right, pos - right * w),
+				new Plane(-right, pos + right * w),
+				new Plane(up, pos - up * h),
+				new Plane(-up, pos + up * h),
 				new Plane(fwd, pos + fwd * camera.nearClipPlane),
 				new Plane(-fwd, pos + fwd * camera.farClipPlane),
 			};

@@ -6,13 +6,7 @@ namespace UnityEngine
 {
 	public class Collider : Component
 	{
-		internal bool m_Enabled = true;
-
-		public bool enabled
-		{
-			get => m_Enabled;
-			set => m_Enabled = value;
-		}
+		public bool enabled { get; set; } = true;
 
 		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 	}

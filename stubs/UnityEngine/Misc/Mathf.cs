@@ -28,10 +28,8 @@ namespace UnityEngine
 	{
 		static System.Random rng = new System.Random();
 
-		// Int overload: max is exclusive (returns min when max <= min).
+		// max is exclusive (returns min when max <= min).
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-		// Float overload: both ends inclusive.
-		public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
 		public static float value => (float)rng.NextDouble();
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's ParticleSystem (UnityEngine): no particles are drawn; a system is alive from
 // Play for duration + startLifetime seconds of game time (for as long as it plays when it loops).
-// With playOnAwake it plays each time its object becomes active in the scene (EngineHost calls
+// It plays (on awake) each time its object becomes active in the scene (EngineHost calls
 // SyncActive), and stops and clears when the object is deactivated.
 namespace UnityEngine
 {
@@ -9,7 +9,6 @@ namespace UnityEngine
 		public float duration = 5f;
 		public float startLifetime = 5f;
 		public bool loop;
-		public bool playOnAwake = true;
 
 		bool m_Played;
 		float m_StartTime;
@@ -24,7 +23,7 @@ namespace UnityEngine
 			m_Synced = true;
 			if (active == m_WasActive && !first) return;
 			m_WasActive = active;
-			if (active && playOnAwake) Play();
+			if (active) Play();
 			else if (!active) m_Played = false;
 		}
 

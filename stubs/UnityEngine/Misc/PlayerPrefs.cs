@@ -61,7 +61,6 @@ namespace UnityEngine
 		{
 			lock (s_Lock) return Data.strings.TryGetValue(key, out string v) ? v : defaultValue;
 		}
-		public static string GetString(string key) => GetString(key, "");
 
 		public static void SetInt(string key, int value)
 		{

@@ -18,8 +18,6 @@ namespace UnityEngine
 			return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) };
 		}
 
-		public static T Load<T>(string path) where T : Object => Load(path) as T;
-
 		static string Find(string path)
 		{
 			if (string.IsNullOrEmpty(path)) return null;
