@@ -5,7 +5,7 @@
 //   screen W H        screen size (orientation change)
 //   tap X Y / drag DX DY / pinch DELTA   finger gestures, screen pixels
 //   pause / resume    OnApplicationPause(true/false) to the scene's behaviours
-//   dump              scene, active labels, clickable objects, and in Game/Tutorial the tiles
+//   dump              scene, active labels, clickable objects, and in Game/Tutorial the camera and the tiles
 //   quit
 using System;
 using System.Collections.Generic;
@@ -164,6 +164,7 @@ public static class Commands
 		GameObject root = GameObject.Find("GameRoot");
 		ScriptTutorial tutorial = root != null ? root.GetComponent<ScriptTutorial>() : null;
 		MethodInfo tutorialIsFree = typeof(ScriptTutorial).GetMethod("isFree", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+		sb.AppendLine(string.Format(Inv, "  camera {0:0.###} {1:0.###} size {2:0.###}", Camera.main.transform.position.x, Camera.main.transform.position.y, Camera.main.orthographicSize));
 		sb.AppendLine("  tiles " + tiles.Count + " (index TileID active free selected):");
 		foreach (TileScript t in tiles)
 		{

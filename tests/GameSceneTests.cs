@@ -97,17 +97,20 @@ public class GameSceneTests : System.IDisposable
 	}
 
 	[Fact]
-	public void ToolbarShowsAndHides()
+	public void ToolbarShowsAndHidesTwice()
 	{
 		MainScript ms = Game();
 		GameOrientationManager om = ms.GetComponent<GameOrientationManager>();
 		Assert.False(om.GUIBaseLandscape.activeSelf);
-		Click("OpenToolBar");
-		Assert.True(om.GUIBaseLandscape.activeSelf);
-		Assert.True(GameObject.Find("AskHintBackground").GetComponent<BoxCollider>().enabled);
-		Click("CloseToolBarBackground");
-		Assert.False(om.GUIBaseLandscape.activeSelf);
-		Assert.True(om.GUIButtonLandscape.activeSelf);
+		for (int i = 0; i < 2; i++)
+		{
+			Click("OpenToolBar");
+			Assert.True(om.GUIBaseLandscape.activeSelf);
+			Assert.True(GameObject.Find("AskHintBackground").GetComponent<BoxCollider>().enabled);
+			Click("CloseToolBarBackground");
+			Assert.False(om.GUIBaseLandscape.activeSelf);
+			Assert.True(om.GUIButtonLandscape.activeSelf);
+		}
 	}
 
 	[Fact]

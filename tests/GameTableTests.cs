@@ -148,6 +148,7 @@ public class GameTableTests : IDisposable
 		// a blocked tile shakes and goes back to its place, unselected
 		Vector3 place = blocked.transform.localPosition;
 		Click(blocked);
+		EngineHost.Frame();
 		Assert.False(blocked.selected);
 		Assert.NotEqual(place, blocked.transform.localPosition);
 		EngineHost.Run(FXManager.instance.shake_time + 0.1f);
@@ -196,10 +197,19 @@ public class GameTableTests : IDisposable
 		return Tiles.Where(t => t.gameObject.activeSelf && t.isFree()).GroupBy(t => group(t.TileID)).Sum(g => g.Count() - 1);
 	}
 
+	/// <summary>Whether the main camera's view overlaps the tile (given more, the box that holds them).</summary>
+	static bool InView(params TileScript[] tiles)
+	{
+		Vector3[] c = NGUITools.GetWorldCorners(Camera.main);
+		Bounds[] b = tiles.Select(t => t.GetComponent<Collider>().bounds).ToArray();
+		return b.Max(x => x.max.x) > c[0].x && b.Min(x => x.min.x) < c[2].x && b.Max(x => x.max.y) > c[0].y && b.Min(x => x.min.y) < c[2].y;
+	}
+
 	[Fact]
 	public void CameraFitsZoomsPansAndFollowsTheOrientation()
 	{
-		StartGame("Dragon");
+		StartGame("Diamond", effects: true);
+		EngineHost.Run(2f);   // the tiles fall into place
 		GameOrientationManager om = Main.GetComponent<GameOrientationManager>();
 		foreach (bool portrait in new[] { false, true })
 		{
@@ -211,22 +221,26 @@ public class GameTableTests : IDisposable
 			}
 			float fitted = Camera.main.orthographicSize;
 			Assert.Equal(fitted, portrait ? Main.minZoomPortrait : Main.minZoomLandscape);
-			Vector3[] corners = NGUITools.GetWorldCorners(Camera.main);
-			if (portrait)
-				Assert.True(Tiles.All(t => t.transform.position.x > corners[0].x && t.transform.position.x < corners[2].x));
-			else
-				Assert.True(Tiles.All(t => t.transform.position.y < corners[2].y));
+			Assert.All(Tiles, t => Assert.True(InView(t), t.name + " out of view"));
 
 			FingerGestures.Pinch(4f);
 			EngineHost.Frame();
 			Assert.Equal(fitted - 4f * Main.zoomSpeed, Camera.main.orthographicSize, 3);
-			Vector3 at = Camera.main.transform.position;
-			FingerGestures.Drag(new Vector2(-50, portrait ? 0 : 50));
-			EngineHost.Frame();
-			Assert.NotEqual(at, Camera.main.transform.position);
+			// zoomed in, far drags each way move the view and stop at the table's edges
+			FingerGestures.Pinch(100f);
+			foreach (Vector2 d in new[] { new Vector2(5000, 0), new Vector2(-5000, 0), new Vector2(0, 5000), new Vector2(0, -5000) })
+			{
+				Vector3 at = Camera.main.transform.position;
+				FingerGestures.Drag(d);
+				EngineHost.Frame();
+				Assert.NotEqual(at, Camera.main.transform.position);
+				Assert.True(InView(Tiles.ToArray()));
+			}
 			FingerGestures.Pinch(-100f);
+			FingerGestures.Drag(new Vector2(1, 1));
 			EngineHost.Frame();
 			Assert.Equal(fitted, Camera.main.orthographicSize);
+			Assert.Equal(Vector3.zero, Camera.main.transform.position);
 		}
 	}
 
@@ -326,6 +340,24 @@ public class GameTableTests : IDisposable
 		TestKit.Click("NoMoreMatchYes");
 		TestKit.RunUntil(() => !Main.NGUIAskNoMoreMatches.activeSelf);
 		Assert.Equal("2", Main.shuffleLabel[0].text);
+	}
+
+	[Fact]
+	public void BackKeyOnNoMoreMatchesLosesThatDealAndRetryDealsItAgain()
+	{
+		StartGame("Bridge");
+		GameObject[] pieces = MainScript.pieces;
+		List<int> dealt = Tiles.Select(t => t.TileID).ToList();
+		DealWithoutMatch();
+		TestKit.RunUntil(() => Main.NGUIAskNoMoreMatches.activeSelf);
+		EngineHost.Run(1.2f);
+		EngineHost.PressKey(KeyCode.Escape);
+		TestKit.RunUntil(() => Main.NGUILost.activeSelf && !Main.TW_Lost[0].isActiveAndEnabled);
+		Assert.Same(pieces, MainScript.pieces);
+		TestKit.Click("Retry");
+		EngineHost.Run(1f);
+		Assert.False(Main.NGUILost.activeSelf);
+		Assert.Equal(dealt, Tiles.Select(t => t.TileID).ToList());
 	}
 
 	/// <summary>Every free tile of the table gets an id of its own (the others share ids in pairs).</summary>

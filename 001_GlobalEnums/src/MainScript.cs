@@ -533,13 +533,13 @@ public class MainScript : MonoBehaviour
 			}
 			
 			//If the game is finished and win, then go to the main menu scene
-			if(finished && win)
+			else if(finished && win)
 			{
 				GlobalVariables.instance.currentLoadingScene = "Home";
 				Application.LoadLevel("Loading");
 			}
 			//If the game is finishes but isn't win, replay the last layout
-			if(finished && !win)
+			else if(finished && !win)
 				NewGame();
 		}
 
@@ -655,9 +655,6 @@ public class MainScript : MonoBehaviour
 		
 		if(maxZ < zmax)
 			maxZ = zmax;
-		
-		if(GlobalVariables.instance.UseEffects.val)
-			go.transform.localPosition = new Vector3(go.transform.localPosition.x,1150,go.transform.localPosition.z);
 		
 		return go;
 	}

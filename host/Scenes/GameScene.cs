@@ -1,5 +1,5 @@
 // The Game scene (build index 3): "GameRoot" holding MainScript, GameOrientationManager,
-// ResizeCamera and SettingsScript, the cameras, the tile table and prefab, the toolbar (landscape
+// ResizeCamera and SettingsScript, the cameras (the game camera and the tile table beside it), the tile prefab, the toolbar (landscape
 // and portrait, hidden behind an open button), the time/matches read-out and the popups (pause,
 // win, lost, ask hint/shuffle/back, no more matches, settings), wired as the inspector has them.
 // Buttons are named after their InGameGUIButton type (click ResumeGame, click HintYes, ...); the
@@ -21,7 +21,11 @@ public static class GameScene
 		SettingsScript settings = root.AddComponent<SettingsScript>();
 
 		om.background = SceneKit.AddTableBackground(root, ui);
-		ms.gameTable = SceneKit.NewObject(root, "GameTable");
+		// the table and the game camera keep their world size when GameRoot scales for another screen
+		// height: MainScript takes the table's bounds once a deal and only zooms on an orientation change
+		ms.gameTable = SceneKit.NewObject(null, "GameTable");
+		ms.gameTable.transform.localScale = root.transform.localScale;
+		main.transform.parent = null;
 		ms.removedContainer = SceneKit.NewObject(root, "RemovedContainer");
 		ms.tilePrefab = SceneKit.NewTilePrefab();
 		SceneKit.AddFX(root);

@@ -71,7 +71,7 @@ namespace UnityEngine
 			switch (m_Wait)
 			{
 				case Wait.NextFrame: return Time.frameCount > m_Frame;
-				case Wait.Seconds: return Time.frameCount > m_Frame && Time.time + 1e-5f >= m_ResumeTime;   // float sums of frame steps
+				case Wait.Seconds: return Time.frameCount > m_Frame && Time.time >= m_ResumeTime;
 				case Wait.Until:
 					if (m_Until is Coroutine co) return co.m_Done;
 					return !((IYieldWait)m_Until).keepWaiting;

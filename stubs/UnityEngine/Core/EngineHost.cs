@@ -56,11 +56,10 @@ namespace UnityEngine
 			PlayerPrefs.Reload();
 		}
 
+		// Time and frameCount already tell this frame's: what the host does between frames (a click,
+		// a key) runs in the frame to come, as Unity handles input inside a frame.
 		public static void Frame()
 		{
-			Time.s_FrameCount++;
-			Time.s_DeltaTime = FrameTime;
-			Time.s_Time += Time.s_DeltaTime;
 			Input.s_Down.Clear();
 			Input.s_Down.UnionWith(Input.s_Pressed);
 			Input.s_Pressed.Clear();
@@ -84,6 +83,9 @@ namespace UnityEngine
 			StepCoroutines(true);
 			ProcessDestroyQueue();
 			Input.s_Down.Clear();
+			Time.s_FrameCount++;
+			Time.s_DeltaTime = FrameTime;
+			Time.s_Time += Time.s_DeltaTime;
 		}
 
 		public static void Run(float seconds)
