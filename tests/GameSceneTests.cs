@@ -111,6 +111,17 @@ public class GameSceneTests : System.IDisposable
 			Assert.False(om.GUIBaseLandscape.activeSelf);
 			Assert.True(om.GUIButtonLandscape.activeSelf);
 		}
+
+		// turned while shown: the toolbar of the new side, without its show button
+		Click("OpenToolBar");
+		EngineHost.SetScreen(720, 1280, Program.ScreenDpi);
+		Run(0.5f);
+		Assert.True(om.GUIBasePortrait.activeSelf);
+		Assert.False(om.GUIButtonPortrait.activeSelf);
+		EngineHost.SetScreen(1280, 720, Program.ScreenDpi);
+		Run(0.5f);
+		Assert.True(om.GUIBaseLandscape.activeSelf);
+		Assert.False(om.GUIButtonLandscape.activeSelf);
 	}
 
 	[Fact]
@@ -200,6 +211,10 @@ public class GameSceneTests : System.IDisposable
 			FingerGestures.Drag(d);
 		}
 		Run(0.2f);
+		// each slide back puts the camera at the start again
+		Assert.Equal(0f, Camera.main.transform.localPosition.x);
+		Assert.Equal(0f, Camera.main.transform.localPosition.y);
+		Assert.Equal(Vector3.one, Camera.main.transform.localScale);
 		FingerGestures.Pinch(-10);
 		Run(0.2f);
 		Assert.True(st.arrow.activeSelf);

@@ -609,6 +609,23 @@ public class GameTableTests : IDisposable
 	}
 
 	[Fact]
+	public void RandomDealFillsEveryPlaceAndRandomOrderMayKeepAnElement()
+	{
+		StartGame("Dragon");   // 144 places: the fallback deal gives each one an id
+		System.Reflection.MethodInfo randomShuffle = typeof(MainScript).GetMethod("randomShuffle", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		for (int k = 0; k < 5; k++)
+		{
+			randomShuffle.Invoke(Main, new object[] { 10 });
+			Assert.All(Tiles, t => Assert.InRange(t.TileID, 0, 41));
+		}
+
+		HashSet<string> orders = new HashSet<string>();
+		for (int k = 0; k < 100; k++)
+			orders.Add(string.Join(",", Common.RandomizeIntArray(new[] { 0, 1, 2 })));
+		Assert.Equal(6, orders.Count);
+	}
+
+	[Fact]
 	public void HasMatchCountsFreePairs()
 	{
 		StartGame("Bridge");

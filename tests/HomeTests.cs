@@ -107,6 +107,14 @@ public class HomeTests
 		List<string> rows = Rows();
 		Assert.Equal(Ids().Count, rows.Count);
 		Assert.Equal(rows.Skip(1).OrderBy(r => r, StringComparer.CurrentCulture), rows.Skip(1));
+
+		// the list fades in from transparent
+		UIPanel panel = Home.scrollviews[0].GetComponent<UIPanel>();
+		Home.scrollviews[0].GetComponent<TableTween>().StartOnlyBackward();
+		EngineHost.Frame();
+		Assert.InRange(panel.alpha, 0.01f, 0.5f);
+		EngineHost.Run(0.3f);
+		Assert.Equal(1f, panel.alpha);
 	}
 
 	[Fact]
@@ -351,7 +359,8 @@ public class HomeTests
 		Assert.Equal(day, G.currentDay.val);
 		Assert.Equal(today, G.weekTables[day]);
 
-		string last = Id(SceneKit.TableNames().Last());
+		// every table can be drawn, the last one too
+		List<string> drawn = new List<string>();
 		for (int n = 0; n < 30; n++)
 		{
 			G.lastSettingTableDay.val = DateTime.Now.AddDays(-1);
@@ -359,7 +368,8 @@ public class HomeTests
 			Assert.Equal((day + n + 1) % 7, G.currentDay.val);
 			List<string> week = Enumerable.Range(0, 7).Select(i => G.weekTables[i]).Where(w => !string.IsNullOrEmpty(w)).ToList();
 			Assert.Equal(week.Count, week.Distinct().Count());
-			Assert.NotEqual(last, G.weekTables[G.currentDay.val]);
+			drawn.Add(G.weekTables[G.currentDay.val]);
 		}
+		Assert.Contains(Id(SceneKit.TableNames().Last()), drawn);
 	}
 }

@@ -265,6 +265,31 @@ public class PluginTests : IDisposable
 		Assert.Equal(33, am.getPercent(1, 3));
 	}
 
+	[Fact]
+	public void Achievements_advance_by_the_count_and_not_again_for_the_same_totals()
+	{
+		Home();
+		GlobalVariables gv = GlobalVariables.instance;
+		string t = gv.tables_atlas.spriteList[0].name.Replace(".mhx", string.Empty);
+		gv.finishedTables[t] = true;
+		gv.finishedinLess1mn[t] = true;
+		Device.Log.Clear();
+		AchievementsManager.Instance.checkAllAchievements();
+		AchievementsManager.Instance.checkAllAchievements();   // the same totals: nothing more
+		Assert.Equal(new[] {
+			"games: achievement ACHIEVEMENT_ID_FINISHTHEMALL +1 (1 steps)",
+			"games: achievement unlocked com.renrivan.game.Mahjong3.Fast",
+			"games: achievement ACHIEVEMENT_ID_SUPERFAST +1 (1 steps)",
+			"games: achievement ACHIEVEMENT_ID_MEGAFAST +1 (1 steps)",
+			"games: achievement ACHIEVEMENT_ID_ULTRAFAST +1 (1 steps)" }, Device.Log);
+
+		Device.Log.Clear();
+		AchievementsManager.Instance.checkAchievement(GlobalEnums.enumAchievement.CollectedStars, 3);
+		Assert.Equal(new[] {
+			"games: achievement ACHIEVEMENT_ID_STARSCOLLECTOR +3 (3 steps)",
+			"games: achievement ACHIEVEMENT_ID_STARSHUNTER +3 (3 steps)" }, Device.Log);
+	}
+
 	// ---- PluginScript hand-overs ----
 
 	[Fact]
@@ -395,6 +420,14 @@ public class PluginTests : IDisposable
 		GameServices.signIn();
 		EngineHost.Run(0.2f);
 		Assert.Equal(7, GlobalVariables.instance.nbWinHardGames.val);
+
+		// signed in again during a game (as on resuming): the state loads there too
+		TestKit.Load("Game");
+		GlobalVariables.instance.nbWinHardGames.val = 0;
+		GameServices.signOut();
+		GameServices.signIn();
+		EngineHost.Run(0.2f);
+		Assert.Equal(7, GlobalVariables.instance.nbWinHardGames.val);
 	}
 
 	[Fact]
@@ -415,6 +448,10 @@ public class PluginTests : IDisposable
 		EngineHost.Frame();
 		Assert.Contains("-> AndroidEventHandler.Inapp_onEmptyOrder()", Device.Log);
 		Assert.False(GlobalVariables.instance.RemoveAdd.val);
+
+		// a list longer than the device's local reference table still reaches billing
+		Inapp.init(Enumerable.Range(0, 600).Select(i => "item" + i).ToArray());
+		Assert.Contains(Device.Log, l => l.StartsWith("billing: items item0, item1, ") && l.EndsWith(", item599"));
 	}
 
 	[Fact]

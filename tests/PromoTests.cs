@@ -448,12 +448,13 @@ public class PromoTests : IDisposable
 	}
 
 	[Fact]
-	public void Facebook_NoScoresFile_KeepsLoading_NoRows()
+	public void Facebook_NoScoresFile_HidesLoading_NoRows()
 	{
 		TestKit.Load("Home");
 		PluginScript.Instance.showMagmaFacebook();
 		EngineHost.Run(0.5f);
-		Assert.True(FacebookManager.Instance.Loading.isActive);
+		Assert.False(FacebookManager.Instance.Loading.isActive);
+		Assert.True(Obj("ScoresGrid").activeSelf);
 		Assert.Empty(All<ItemLeaderboard>());
 	}
 
@@ -471,7 +472,8 @@ public class PromoTests : IDisposable
 		FacebookManager.Instance.hideLeaderboard();
 		FacebookManager.Instance.showLeaderboard("t", "m", "Invite");
 		TestKit.RunUntil(() => Rows()[0].name.text == "Eve");
-		Assert.Equal(3, All<ItemLeaderboard>().Count);
+		EngineHost.Frame();
+		Assert.Equal(2, All<ItemLeaderboard>().Count);   // the third row is gone
 		Assert.Same(first[0], Rows()[0]);
 		Assert.Equal("Dan", Rows()[1].name.text);
 	}
@@ -524,6 +526,7 @@ public class PromoTests : IDisposable
 
 		EngineHost.SetScreen(1280, 720, 160);
 		EngineHost.Run(0.2f);
+		Assert.Equal(720, fb.GetComponent<UIRoot>().activeHeight);
 		Assert.Equal(2, grid.maxPerLine);
 		Assert.Equal((board.width - 15) / 2f, grid.cellWidth);
 		Assert.Equal((board.width - 200) / 2, Rows()[1].GetComponent<UIWidget>().width);

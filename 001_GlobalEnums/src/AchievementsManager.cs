@@ -148,7 +148,7 @@ public class AchievementsManager : MonoBehaviour
 	private void sendAchievement(string id, int val, int valMax, bool incremental = false)
 	{
 		if(incremental)
-			AndroidPlugin.GameServices.Achievements.increment(dic[id], 1);
+			AndroidPlugin.GameServices.Achievements.increment(dic[id], val);
 		else
 		{
 			if(getPercent(val, valMax) == 100)
@@ -168,9 +168,17 @@ public class AchievementsManager : MonoBehaviour
 			if(GlobalVariables.instance.finishedinLess1mn[sprite.name.Replace(".mhx", string.Empty)])
 				nbTablesFinishedInLess1mn++;
 		}
-		checkAchievement(GlobalEnums.enumAchievement.FinishDifferentLevel, nbTablesFinished);
-		checkAchievement(GlobalEnums.enumAchievement.FinishInLessOneMinute, nbTablesFinishedInLess1mn);
+		checkAchievement(GlobalEnums.enumAchievement.FinishDifferentLevel, addedSinceLastCheck("achievementTablesFinished", nbTablesFinished));
+		checkAchievement(GlobalEnums.enumAchievement.FinishInLessOneMinute, addedSinceLastCheck("achievementTablesFinishedInLess1mn", nbTablesFinishedInLess1mn));
 		checkAchievement(GlobalEnums.enumAchievement.FinishLayoutOfTheDay, GlobalVariables.instance.tableOfDayInARow.val);
+	}
+
+	// These totals only grow: what was counted at the last check has already been sent.
+	private int addedSinceLastCheck(string key, int total)
+	{
+		int added = total - PlayerPrefs.GetInt(key, 0);
+		PlayerPrefs.SetInt(key, total);
+		return added;
 	}
 
 	public int getPercent(int val, int max)

@@ -184,6 +184,8 @@ public class CloudManager : MonoBehaviour
 		for(int i = 0; i < sprites.Count; i++)
 		{
 			string tableName = sprites[i].name.Replace(".mhx", string.Empty);
+			if(GlobalVariables.instance.finishedTables[tableName])
+				nbTablesFinished++;
 
 			dataStr += tableName;
 			dataStr += "," + GlobalVariables.instance.finishedTables[tableName];
@@ -238,7 +240,7 @@ public class CloudManager : MonoBehaviour
 		if(keyvalue == string.Empty || keyvalue == null)
 			commitSnapshot();
 	    else
-	        ParseData(keyvalue);
+	        cloudToSend = ParseData(keyvalue);
 	}
 	
 	void onCloudFinish()

@@ -19,7 +19,7 @@ public class Common : MonoBehaviour
     {
        for (int i = arr.Length - 1; i > 0; i--)        
         {
-            int r = UnityEngine.Random.Range(0,i);
+            int r = UnityEngine.Random.Range(0,i + 1);
             int tmp = arr[i];
             arr[i] = arr[r];
             arr[r] = tmp;

@@ -99,7 +99,7 @@ public class FacebookManager : MonoBehaviour
 
 	void hideBackground()
 	{
-		if (!Message.isActive && !AppScore.isActive && !Loading.isActive)
+		if (!Message.isActive && !AppScore.isActive && !Loading.isActive && !Permission.isActive)
 		{
 			Background.SetActive(false);
 			isOpen = false;
@@ -109,7 +109,7 @@ public class FacebookManager : MonoBehaviour
 
 	void Update()
 	{
-		if (Input.GetKey(KeyCode.Escape))
+		if (Input.GetKeyDown(KeyCode.Escape))
 		{
 			back ();
 		}
@@ -143,6 +143,9 @@ public class FacebookManager : MonoBehaviour
 			if (currentOrientation != Orientation.Landscape)
 			{
 				currentOrientation = Orientation.Landscape;
+				GetComponent<UIRoot>().manualHeight = 720;
+				GetComponent<UIRoot>().minimumHeight = 720;
+				GetComponent<UIRoot>().maximumHeight = 720;
 				OnOrentationChange(currentOrientation);
 			}
 		}

@@ -312,10 +312,10 @@ public class GameOrientationManager : MonoBehaviour {
 			GUIButtonPortrait.GetComponentInChildren<BoxCollider>().enabled = enable;
 		}
 		if (GUIButtonLandscape != null) {
-			if (Screen.height > Screen.width) {
+			if (Screen.height > Screen.width || b_showGUI) {
 				GUIButtonLandscape.SetActive (false);
 			}
-			if (Screen.height < Screen.width) {
+			if (Screen.height < Screen.width || b_showGUI) {
 				GUIButtonPortrait.SetActive (false);
 			}
 		}

@@ -122,6 +122,11 @@ public class GenerateLeaderboard : MonoBehaviour
 			item.transform.localScale = Vector3.one;
 			item.Init(ids[i],names[i],i,scores[i]);
 		}
+		while(ItemList.Count > ids.Length)
+		{
+			Destroy(ItemList[ItemList.Count - 1].gameObject);
+			ItemList.RemoveAt(ItemList.Count - 1);
+		}
 		
 		// Sizes the rows for the current orientation before the grid is shown again.
 		orientationChange(FacebookManager.Instance.currentOrientation);
@@ -132,5 +137,6 @@ public class GenerateLeaderboard : MonoBehaviour
 	private void  getScoreFail(string e)
 	{
 		Debug.Log("can't have score : " + e);
+		hideLoading();
 	}
 }

@@ -893,7 +893,7 @@ public class MainHome : MonoBehaviour
             string name = "";
             do
             {
-                rdm = UnityEngine.Random.Range(0, tableAtlas.spriteList.Count - 1);
+                rdm = UnityEngine.Random.Range(0, tableAtlas.spriteList.Count);
                 name = tableAtlas.spriteList[rdm].name.Replace(".mhx", string.Empty).Replace(".mha", string.Empty);
             }
             while (isInWeekTable(name));

@@ -747,9 +747,10 @@ public class MainScript : MonoBehaviour
 	private void setRandomPieceType(int t)
 	{
 		int pclength = pieces.Length;
-		for(int i = 0; i <= pclength; ++i)
+		int start = UnityEngine.Random.Range(0, pclength);
+		for(int i = 0; i < pclength; ++i)
 		{
-			int index = UnityEngine.Random.Range(0, pclength);
+			int index = (start + i) % pclength;
 			TileScript tile = pieces[index].GetComponent<TileScript>();
 			
 			if(tile.TileID == -1)
@@ -797,7 +798,7 @@ public class MainScript : MonoBehaviour
 					}
 				}
 			
-				type = (type >= 42? 0 : type+1);
+				type = (type >= 41? 0 : type+1);
 			}
 		}
 
@@ -1768,12 +1769,12 @@ public class MainScript : MonoBehaviour
 			DateTime lastDay = GlobalVariables.instance.lastPlayingTableDay.val;
 			DateTime now = System.DateTime.Now;
 			
-			if(GlobalVariables.instance.tableOfDayInARow.val == 0 || lastDay.DayOfYear < now.DayOfYear - 1)
+			if(GlobalVariables.instance.tableOfDayInARow.val == 0 || (now.Date - lastDay.Date).Days > 1)
 			{
 				GlobalVariables.instance.tableOfDayInARow.val = 1;				
 				GlobalVariables.instance.lastPlayingTableDay.val = System.DateTime.Now;
 			}
-			else if(lastDay.DayOfYear == now.DayOfYear - 1 || lastDay.Year < now.Year)
+			else if((now.Date - lastDay.Date).Days == 1)
 			{
 				GlobalVariables.instance.tableOfDayInARow.val++;				
 				GlobalVariables.instance.lastPlayingTableDay.val = System.DateTime.Now;

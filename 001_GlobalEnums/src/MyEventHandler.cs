@@ -26,21 +26,27 @@ public class MyEventHandler : EventHandler {
 	#region GameServices	
 	
 	public override void GameServices_onSignInCanceled() {		
-		GameObject.Find("Home").GetComponent<MainHome>().UpdateGoogleGameCenter(false);
+		GameObject home = GameObject.Find("Home");
+		if(home != null)
+			home.GetComponent<MainHome>().UpdateGoogleGameCenter(false);
 	}
 	
 	public override void GameServices_onSignInFailed() {		
-		GameObject.Find("Home").GetComponent<MainHome>().UpdateGoogleGameCenter(false);
+		GameObject home = GameObject.Find("Home");
+		if(home != null)
+			home.GetComponent<MainHome>().UpdateGoogleGameCenter(false);
 	}
 	
 	public override void GameServices_onSignInSucceeded() {
-		
+		// The Home buttons are updated only where Home is loaded; the state loads in any scene.
+		GameObject home = GameObject.Find("Home");
 		if(GlobalVariables.instance.autoConnect.val || fromPause){			
-			GameObject.Find("Home").GetComponent<MainHome>().UpdateGoogleGameCenter(false);	
+			if(home != null)
+				home.GetComponent<MainHome>().UpdateGoogleGameCenter(false);	
 			GlobalVariables.instance.autoConnect.val=false;	
 			fromPause = false;		
-		}else{
-			GameObject.Find("Home").GetComponent<MainHome>().UpdateGoogleGameCenter(true);	
+		}else if(home != null){
+			home.GetComponent<MainHome>().UpdateGoogleGameCenter(true);	
 		}
 		
 		/* SNAPSHOTS */

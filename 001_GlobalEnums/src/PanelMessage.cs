@@ -14,7 +14,7 @@ public class PanelMessage : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		// Hooked once here. OnEnable reapplies the layout each time the panel is enabled again.
+		// Hooked once here, unhooked in OnDestroy. OnEnable reapplies the layout each time the panel is enabled again.
 		FacebookManager.Instance.OnOrentationChange += orientationChange;
 		
 		orientationChange(FacebookManager.Instance.currentOrientation);
@@ -23,6 +23,11 @@ public class PanelMessage : MonoBehaviour {
 	void OnEnable()
 	{
 		orientationChange(FacebookManager.Instance.currentOrientation);
+	}
+
+	void OnDestroy()
+	{
+		FacebookManager.Instance.OnOrentationChange -= orientationChange;
 	}
 
 	// Update is called once per frame

@@ -23,7 +23,7 @@ public class PanelPermission : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		// Hooked once here. OnEnable reapplies the layout after each later enable.
+		// Hooked once here, unhooked in OnDestroy. OnEnable reapplies the layout after each later enable.
 		FacebookManager.Instance.OnOrentationChange += orientationChange;
 		
 		orientationChange(FacebookManager.Instance.currentOrientation);
@@ -32,6 +32,11 @@ public class PanelPermission : MonoBehaviour
 	void  OnEnable()
 	{
 		orientationChange(FacebookManager.Instance.currentOrientation);
+	}
+
+	void  OnDestroy()
+	{
+		FacebookManager.Instance.OnOrentationChange -= orientationChange;
 	}
 	
 	// Update is called once per frame

@@ -724,7 +724,7 @@ public class ScriptTutorial : MonoBehaviour {
 				break;
 			Camera.main.transform.Translate(Vector3.left * dragSpeed * gesture.DeltaMove.x);
 			if (Camera.main.transform.localPosition.x < 0) {
-				Camera.main.transform.localScale = Vector2.zero;
+				Camera.main.transform.localPosition = new Vector3(0, 0, Camera.main.transform.localPosition.z);
 				step++;
 
 				tw_Finger.ResetToBeginning();
@@ -757,7 +757,7 @@ public class ScriptTutorial : MonoBehaviour {
 				break;
 			Camera.main.transform.Translate(Vector3.down * dragSpeed * gesture.DeltaMove.y);
 			if (Camera.main.transform.localPosition.y > 0) {
-				Camera.main.transform.localScale = Vector2.zero;
+				Camera.main.transform.localPosition = new Vector3(0, 0, Camera.main.transform.localPosition.z);
 				step++;
 				SlideUI.SetActive(false);
 				DeZoomUI.SetActive(true);

@@ -36,7 +36,7 @@ public class TableTween : MonoBehaviour {
 	}
 	public void StartOnlyBackward () {
 		factor = 1f;
-		startTime = 0f;
+		startTime = duration;
 		forward = false;
 		playing = true;
 		playOnlyOnce = false;

@@ -31,7 +31,7 @@ public class zalrivia : MonoBehaviour {
 	public GameObject target;
 	public string targetCallback;
 
-	public static string apiUrl = "http://api.renrivan.com/api/zalrivia.ashx";
+	public static string apiUrl = "https://api.renrivan.com/api/zalrivia.ashx";
 
 	public bool notifAllowed = true;
 
@@ -133,6 +133,7 @@ public class zalrivia : MonoBehaviour {
 
 	public static bool isPackageNameInDevice (string pname) {
 		if (Application.platform == RuntimePlatform.Android) {
+			using var frame = AndroidPlugin.AndroidJNIUtils.PushLocalFrame();
 			IntPtr activity = AndroidJNI.FindClass("com/unity3d/player/UnityPlayer");
 			var jfieldID = AndroidJNI.GetStaticFieldID(activity, "currentActivity", "Landroid/app/Activity;");
 			var jResult = AndroidJNI.GetStaticObjectField(activity, jfieldID);

@@ -11,6 +11,7 @@ namespace AndroidPlugin
 
 		public static void trackPage(string page) {
 			AndroidJNI.AttachCurrentThread();
+			using var frame = AndroidJNIUtils.PushLocalFrame();
 			var pcls = AndroidJNI.FindClass(Analytics.CN);
 			var method = AndroidJNI.GetStaticMethodID(pcls,"trackPage","(Ljava/lang/String;)V");
 			AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {

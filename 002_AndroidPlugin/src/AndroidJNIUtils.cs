@@ -10,13 +10,33 @@ namespace AndroidPlugin {
 		/// </summary>
 		public static IntPtr NewStringArray(String[] values) {
 			if (values != null) {
-				IntPtr ret = AndroidJNI.NewObjectArray(values.Length, AndroidJNI.FindClass("java/lang/String"), IntPtr.Zero);
+				IntPtr stringClass = AndroidJNI.FindClass("java/lang/String");
+				IntPtr ret = AndroidJNI.NewObjectArray(values.Length, stringClass, IntPtr.Zero);
+				AndroidJNI.DeleteLocalRef(stringClass);
 				for (int i=0; i < values.Length; i++) {
-					AndroidJNI.SetObjectArrayElement(ret, i, AndroidJNI.NewStringUTF(values[i]));
+					IntPtr value = AndroidJNI.NewStringUTF(values[i]);
+					AndroidJNI.SetObjectArrayElement(ret, i, value);
+					AndroidJNI.DeleteLocalRef(value);
 				}
 				return ret;
 			}
 			return IntPtr.Zero;
+		}
+
+		/// <summary>
+		/// Pushes a JNI local frame that is popped when the result is disposed, so that the local
+		/// references a wrapper makes (its class, its Java strings) are freed when it returns: the
+		/// game's thread does not return to Java, which would free them.
+		/// </summary>
+		public static LocalFrame PushLocalFrame() {
+			AndroidJNI.PushLocalFrame(8);
+			return new LocalFrame();
+		}
+
+		public struct LocalFrame : IDisposable {
+			public void Dispose() {
+				AndroidJNI.PopLocalFrame(IntPtr.Zero);
+			}
 		}
 
 	}

@@ -23,6 +23,7 @@ namespace AndroidPlugin
     
         public static bool IsLexibox() {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"IsLexibox","()Z");
             return AndroidJNI.CallStaticBooleanMethod(pcls, method, new jvalue[] {
@@ -32,6 +33,7 @@ namespace AndroidPlugin
     
         public static bool IsFunTab2() {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"IsFunTab2","()Z");
             return AndroidJNI.CallStaticBooleanMethod(pcls, method, new jvalue[] {
@@ -41,6 +43,7 @@ namespace AndroidPlugin
     
         public static bool IsGoogleTV() {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"IsGoogleTV","()Z");
             return AndroidJNI.CallStaticBooleanMethod(pcls, method, new jvalue[] {
@@ -50,6 +53,7 @@ namespace AndroidPlugin
     
         public static bool IsAmazon() {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"IsAmazon","()Z");
             return AndroidJNI.CallStaticBooleanMethod(pcls, method, new jvalue[] {
@@ -59,6 +63,7 @@ namespace AndroidPlugin
     
         public static bool HasFacebookApp() {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"HasFacebookApp","()Z");
             return AndroidJNI.CallStaticBooleanMethod(pcls, method, new jvalue[] {
@@ -68,6 +73,7 @@ namespace AndroidPlugin
     
         public static float dpi(float value) {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"getDPI","(F)F");
             return AndroidJNI.CallStaticFloatMethod(pcls, method, new jvalue[] {
@@ -77,6 +83,7 @@ namespace AndroidPlugin
     
         public static void SetFullScreenAsync() {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"setFullScreenAsync","()V");
             AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -86,6 +93,7 @@ namespace AndroidPlugin
     
         public static void showGooglePlayGamePage() {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"showGooglePlayGamePage","()V");
             AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -96,6 +104,7 @@ namespace AndroidPlugin
         [System.Obsolete("Use native code instead")]
         public static void showBrowser(string url) {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"showBrowser","(Ljava/lang/String;)V");
             AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -105,6 +114,7 @@ namespace AndroidPlugin
     
         public static void email(string mailto, string subject, string body) {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"email","(Ljava/lang/String;Ljava/lang/String;Ljava/lang/String;)V");
             AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -116,6 +126,7 @@ namespace AndroidPlugin
     
         public static void share(string msg, string subject, string title, string facebookUrl) {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"share","(Ljava/lang/String;Ljava/lang/String;Ljava/lang/String;Ljava/lang/String;)V");
             AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -129,6 +140,7 @@ namespace AndroidPlugin
         [System.Obsolete("Use native code instead")]
         public static string kryp(string text) {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"kryp","(Ljava/lang/String;)Ljava/lang/String;");
             return AndroidJNI.CallStaticStringMethod(pcls, method, new jvalue[] {
@@ -139,6 +151,7 @@ namespace AndroidPlugin
         [System.Obsolete("Use native code instead")]
         public static string dkryp(string text) {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"dkryp","(Ljava/lang/String;)Ljava/lang/String;");
             return AndroidJNI.CallStaticStringMethod(pcls, method, new jvalue[] {
@@ -148,6 +161,7 @@ namespace AndroidPlugin
     
         public static void ShowToast(string text) {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"showToast","(Ljava/lang/String;)V");
             AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -157,6 +171,7 @@ namespace AndroidPlugin
     
         public static string getGLExtensions() {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"getGLExtensions","()Ljava/lang/String;");
             return AndroidJNI.CallStaticStringMethod(pcls, method, new jvalue[] {
@@ -166,6 +181,7 @@ namespace AndroidPlugin
     
         public static int getLibBuildDate() {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"getLibBuildDate","()I");
             return AndroidJNI.CallStaticIntMethod(pcls, method, new jvalue[] {
@@ -175,6 +191,7 @@ namespace AndroidPlugin
     
         public static bool getVerbose() {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"getVerbose","()Z");
             return AndroidJNI.CallStaticBooleanMethod(pcls, method, new jvalue[] {
@@ -184,6 +201,7 @@ namespace AndroidPlugin
     
         public static string getCountry() {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"getCountry","()Ljava/lang/String;");
             return AndroidJNI.CallStaticStringMethod(pcls, method, new jvalue[] {
@@ -193,6 +211,7 @@ namespace AndroidPlugin
     
         public static string getLanguage() {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"getLanguage","()Ljava/lang/String;");
             return AndroidJNI.CallStaticStringMethod(pcls, method, new jvalue[] {
@@ -202,6 +221,7 @@ namespace AndroidPlugin
     
         public static string getLocale() {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"getLocale","()Ljava/lang/String;");
             return AndroidJNI.CallStaticStringMethod(pcls, method, new jvalue[] {
@@ -211,6 +231,7 @@ namespace AndroidPlugin
     
         public static bool getDebug() {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"getDebug","()Z");
             return AndroidJNI.CallStaticBooleanMethod(pcls, method, new jvalue[] {
@@ -220,6 +241,7 @@ namespace AndroidPlugin
     
         public static bool getThrowError() {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"getThrowError","()Z");
             return AndroidJNI.CallStaticBooleanMethod(pcls, method, new jvalue[] {
@@ -229,6 +251,7 @@ namespace AndroidPlugin
     
         public static string LibVersion {get{
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"getLibVersion","()Ljava/lang/String;");
             return AndroidJNI.CallStaticStringMethod(pcls, method, new jvalue[] {
@@ -241,6 +264,7 @@ namespace AndroidPlugin
     
         public static string PackageName {get{
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"getPackageName","()Ljava/lang/String;");
             return AndroidJNI.CallStaticStringMethod(pcls, method, new jvalue[] {
@@ -253,6 +277,7 @@ namespace AndroidPlugin
 
         public static float ScreenDensity {get{
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"getScreenDensity","()F");
             return AndroidJNI.CallStaticFloatMethod(pcls, method, new jvalue[] {
@@ -265,6 +290,7 @@ namespace AndroidPlugin
 
         public static int AndroidSDKVersion {get{
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"getAndroidSDKVersion","()I");
             return AndroidJNI.CallStaticIntMethod(pcls, method, new jvalue[] {
@@ -277,6 +303,7 @@ namespace AndroidPlugin
 
         public static string AppVersionName {get{
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"getAppVersionName","()Ljava/lang/String;");
             return AndroidJNI.CallStaticStringMethod(pcls, method, new jvalue[] {
@@ -289,6 +316,7 @@ namespace AndroidPlugin
 
         public static int AppVersionCode {get{
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"getAppVersionCode","()I");
             return AndroidJNI.CallStaticIntMethod(pcls, method, new jvalue[] {
@@ -301,6 +329,7 @@ namespace AndroidPlugin
 
         public static string deviceUniqueIdentifier {get{
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"getUniqueID","()Ljava/lang/String;");
             return AndroidJNI.CallStaticStringMethod(pcls, method, new jvalue[] {
@@ -313,6 +342,7 @@ namespace AndroidPlugin
 
         public static bool UseNearby {get{
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Core.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"UseNearby","()Z");
             return AndroidJNI.CallStaticBooleanMethod(pcls, method, new jvalue[] {
@@ -350,6 +380,7 @@ namespace AndroidPlugin
         }
         public static int getAdWidth(int index) {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Adskit.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"getAdWidth","(I)I");
             return AndroidJNI.CallStaticIntMethod(pcls, method, new jvalue[] {
@@ -359,6 +390,7 @@ namespace AndroidPlugin
 
         public static int getAdHeight(int index) {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Adskit.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"getAdHeight","(I)I");
             return AndroidJNI.CallStaticIntMethod(pcls, method, new jvalue[] {
@@ -368,6 +400,7 @@ namespace AndroidPlugin
 
         public static void addAdView(string pID, Adskit.AdProvider pProvider, Adskit.AdType pType, Adskit.AdPos pAlign) {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Adskit.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"addAdView","(Ljava/lang/String;III)V");
             AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -380,6 +413,7 @@ namespace AndroidPlugin
 
         public static void addAdView(string pID, Adskit.AdProvider pProvider, Adskit.AdType pType, int pX, int pY) {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Adskit.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"addAdView","(Ljava/lang/String;IIII)V");
             AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -393,6 +427,7 @@ namespace AndroidPlugin
 
         public static void setKeywords(int index, string[] keywords) {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Adskit.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"setKeywords","(ILjava/lang/String;)V");
             AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -403,6 +438,7 @@ namespace AndroidPlugin
 
         public static void setInterstitialKeywords(int index, string[] keywords) {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Adskit.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"setInterstitialKeywords","(ILjava/lang/String;)V");
             AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -413,6 +449,7 @@ namespace AndroidPlugin
 
         public static void showAds(int index) {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Adskit.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"showAds","(I)V");
             AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -422,6 +459,7 @@ namespace AndroidPlugin
 
         public static void hideAds(int index) {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Adskit.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"hideAds","(I)V");
             AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -431,6 +469,7 @@ namespace AndroidPlugin
 
         public static void moveAds(int index, Adskit.AdPos align) {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Adskit.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"moveAds","(II)V");
             AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -441,6 +480,7 @@ namespace AndroidPlugin
 
         public static void requeryAds(int index) {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Adskit.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"requeryAds","(I)V");
             AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -450,6 +490,7 @@ namespace AndroidPlugin
 
         public static void addInterstitialAd(string adUnitId) {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Adskit.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"addInterstitialAd","(Ljava/lang/String;)V");
             AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -459,6 +500,7 @@ namespace AndroidPlugin
 
         public static void preloadInterstitialAd(int index) {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Adskit.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"preloadInterstitialAd","(I)V");
             AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -468,6 +510,7 @@ namespace AndroidPlugin
 
         public static void showInterstitialAd(int index) {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Adskit.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"showInterstitialAd","(I)V");
             AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -477,6 +520,7 @@ namespace AndroidPlugin
 
         public static bool UseHeader {get{
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Adskit.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"getUseHeader","()Z");
             return AndroidJNI.CallStaticBooleanMethod(pcls, method, new jvalue[] {
@@ -484,6 +528,7 @@ namespace AndroidPlugin
             });
         }set {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Adskit.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"setUseHeader","(Z)V");
             AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -493,6 +538,7 @@ namespace AndroidPlugin
     
         public static bool UseExpand {get{
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Adskit.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"getUseExpand","()Z");
             return AndroidJNI.CallStaticBooleanMethod(pcls, method, new jvalue[] {
@@ -500,6 +546,7 @@ namespace AndroidPlugin
             });
         }set {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Adskit.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"setUseExpand","(Z)V");
             AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -509,6 +556,7 @@ namespace AndroidPlugin
 
         public static uint ExpandColor {get{
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Adskit.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"getExpandColor","()I");
             return (uint) AndroidJNI.CallStaticIntMethod(pcls, method, new jvalue[] {
@@ -516,6 +564,7 @@ namespace AndroidPlugin
             });
         }set {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Adskit.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"setExpandColor","(I)V");
             AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -534,6 +583,7 @@ namespace AndroidPlugin
 
         public static void setupVideo(string pAdColonyAppID, string pAdColonyZoneID) {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Adskit.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"setupVideo","(Ljava/lang/String;Ljava/lang/String;)V");
             AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -544,6 +594,7 @@ namespace AndroidPlugin
 
         public static void addVideo(Adskit.AdVideoProvider pType, string pAdUnitID) {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Adskit.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"addVideo","(ILjava/lang/String;)V");
             AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -554,6 +605,7 @@ namespace AndroidPlugin
 
         public static void preloadVideo(int pIndex) {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Adskit.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"preloadVideo","(I)V");
             AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -563,6 +615,7 @@ namespace AndroidPlugin
 
         public static void showVideo(int pIndex) {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Adskit.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"showVideo","(I)V");
             AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -572,6 +625,7 @@ namespace AndroidPlugin
 
         public static bool isVideoLoaded(int pIndex) {
             AndroidJNI.AttachCurrentThread();
+            using var frame = AndroidJNIUtils.PushLocalFrame();
             var pcls = AndroidJNI.FindClass(Adskit.CN);
             var method = AndroidJNI.GetStaticMethodID(pcls,"isVideoLoaded","(I)Z");
             return AndroidJNI.CallStaticBooleanMethod(pcls, method, new jvalue[] {

@@ -12,6 +12,7 @@ namespace AndroidPlugin
 
 		public static void signIn() {
 			AndroidJNI.AttachCurrentThread();
+			using var frame = AndroidJNIUtils.PushLocalFrame();
 			var pcls = AndroidJNI.FindClass(GameServices.CN);
 			var method = AndroidJNI.GetStaticMethodID(pcls,"signIn","()V");
 			AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -21,6 +22,7 @@ namespace AndroidPlugin
 
 		public static void signOut() {
 			AndroidJNI.AttachCurrentThread();
+			using var frame = AndroidJNIUtils.PushLocalFrame();
 			var pcls = AndroidJNI.FindClass(GameServices.CN);
 			var method = AndroidJNI.GetStaticMethodID(pcls,"signOut","()V");
 			AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -30,6 +32,7 @@ namespace AndroidPlugin
 
 		public static bool isSignedIn() {
 			AndroidJNI.AttachCurrentThread();
+			using var frame = AndroidJNIUtils.PushLocalFrame();
 			var pcls = AndroidJNI.FindClass(GameServices.CN);
 			var method = AndroidJNI.GetStaticMethodID(pcls,"isSignedIn","()Z");
 			return AndroidJNI.CallStaticBooleanMethod(pcls, method, new jvalue[] {
@@ -59,6 +62,7 @@ namespace AndroidPlugin
 
 			public static void unlock(string id) {
 				AndroidJNI.AttachCurrentThread();
+				using var frame = AndroidJNIUtils.PushLocalFrame();
 				var pcls = AndroidJNI.FindClass(GameServices.CN);
 				var method = AndroidJNI.GetStaticMethodID(pcls,"unlockAchievement","(Ljava/lang/String;)V");
 				AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -68,6 +72,7 @@ namespace AndroidPlugin
 
 			public static void increment(string id, int steps) {
 				AndroidJNI.AttachCurrentThread();
+				using var frame = AndroidJNIUtils.PushLocalFrame();
 				var pcls = AndroidJNI.FindClass(GameServices.CN);
 				var method = AndroidJNI.GetStaticMethodID(pcls,"incrementAchievement","(Ljava/lang/String;I)V");
 				AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -78,6 +83,7 @@ namespace AndroidPlugin
 
 			public static void show() {
 				AndroidJNI.AttachCurrentThread();
+				using var frame = AndroidJNIUtils.PushLocalFrame();
 				var pcls = AndroidJNI.FindClass(GameServices.CN);
 				var method = AndroidJNI.GetStaticMethodID(pcls,"showAchievements","()V");
 				AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -129,6 +135,7 @@ namespace AndroidPlugin
 
 			public static void submitScore(string leaderboardId, long score) {
 				AndroidJNI.AttachCurrentThread();
+				using var frame = AndroidJNIUtils.PushLocalFrame();
 				var pcls = AndroidJNI.FindClass(GameServices.CN);
 				var method = AndroidJNI.GetStaticMethodID(pcls,"submitScore","(Ljava/lang/String;J)V");
 				AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -139,6 +146,7 @@ namespace AndroidPlugin
 
 			public static void showAll() {
 				AndroidJNI.AttachCurrentThread();
+				using var frame = AndroidJNIUtils.PushLocalFrame();
 				var pcls = AndroidJNI.FindClass(GameServices.CN);
 				var method = AndroidJNI.GetStaticMethodID(pcls,"showLeaderboards","()V");
 				AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -202,6 +210,7 @@ namespace AndroidPlugin
 		public static class AppState {
 			public static void load(int stateKey) {
 				AndroidJNI.AttachCurrentThread();
+				using var frame = AndroidJNIUtils.PushLocalFrame();
 				var pcls = AndroidJNI.FindClass(GameServices.CN);
 				var method = AndroidJNI.GetStaticMethodID(pcls,"loadState","(I)V");
 				AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -211,6 +220,7 @@ namespace AndroidPlugin
 
 			public static void update(int stateKey, byte[] data) {
 				AndroidJNI.AttachCurrentThread();
+				using var frame = AndroidJNIUtils.PushLocalFrame();
 				var pcls = AndroidJNI.FindClass(GameServices.CN);
 				var method = AndroidJNI.GetStaticMethodID(pcls,"updateState","(I[B)V");
 				AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {

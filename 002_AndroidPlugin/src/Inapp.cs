@@ -13,6 +13,7 @@ namespace AndroidPlugin
 
 		public static void init(string[] itemIds) {
 			AndroidJNI.AttachCurrentThread();
+			using var frame = AndroidJNIUtils.PushLocalFrame();
 			var pcls = AndroidJNI.FindClass(Inapp.CN);
 			var method = AndroidJNI.GetStaticMethodID(pcls,"init","([Ljava/lang/String;)V");
 			AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -22,6 +23,7 @@ namespace AndroidPlugin
 
 		public static void purchase(string itemId) {
 			AndroidJNI.AttachCurrentThread();
+			using var frame = AndroidJNIUtils.PushLocalFrame();
 			var pcls = AndroidJNI.FindClass(Inapp.CN);
 			var method = AndroidJNI.GetStaticMethodID(pcls,"purchase","(Ljava/lang/String;)V");
 			AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {
@@ -31,6 +33,7 @@ namespace AndroidPlugin
 
 		public static void restore() {
 			AndroidJNI.AttachCurrentThread();
+			using var frame = AndroidJNIUtils.PushLocalFrame();
 			var pcls = AndroidJNI.FindClass(Inapp.CN);
 			var method = AndroidJNI.GetStaticMethodID(pcls,"restore","()V");
 			AndroidJNI.CallStaticVoidMethod(pcls, method, new jvalue[] {

@@ -4,8 +4,8 @@ using UnityEngine;
 namespace AndroidPlugin {
 	/// <summary>
 	/// Thin static wrappers over static methods of the Java class named by CN. Every call attaches
-	/// the calling thread and looks up the class and method again, so no JNI handle is kept between
-	/// calls.
+	/// the calling thread and looks up the class and method again in a local frame popped on return,
+	/// so no JNI handle is kept between calls.
 	/// </summary>
 	public class Zalrivia {
 
@@ -17,6 +17,7 @@ namespace AndroidPlugin {
 		[System.Obsolete("Use native code instead")]
 		public static void showAbout(string title, string html) {
 			AndroidJNI.AttachCurrentThread();
+			using var frame = AndroidJNIUtils.PushLocalFrame();
 			IntPtr clazz = AndroidJNI.FindClass (CN);
 			// The signature must match the Java method exactly (two String arguments, void
 			// return), or the method lookup fails.
@@ -29,6 +30,7 @@ namespace AndroidPlugin {
 
 		public static void showMoreGames() {
 			AndroidJNI.AttachCurrentThread();
+			using var frame = AndroidJNIUtils.PushLocalFrame();
 			IntPtr clazz = AndroidJNI.FindClass (CN);
 			IntPtr methodId = AndroidJNI.GetStaticMethodID(clazz, "showMoreGames", "()V");
 			AndroidJNI.CallStaticVoidMethod(clazz, methodId, new jvalue[0]);
@@ -36,6 +38,7 @@ namespace AndroidPlugin {
 
 		public static void showOtherGames() {
 			AndroidJNI.AttachCurrentThread();
+			using var frame = AndroidJNIUtils.PushLocalFrame();
 			IntPtr clazz = AndroidJNI.FindClass (CN);
 			IntPtr methodId = AndroidJNI.GetStaticMethodID(clazz, "showOtherGames", "()V");
 			AndroidJNI.CallStaticVoidMethod(clazz, methodId, new jvalue[0]);
@@ -43,6 +46,7 @@ namespace AndroidPlugin {
 
 		public static void showNews() {
 			AndroidJNI.AttachCurrentThread();
+			using var frame = AndroidJNIUtils.PushLocalFrame();
 			IntPtr clazz = AndroidJNI.FindClass (CN);
 			IntPtr methodId = AndroidJNI.GetStaticMethodID(clazz, "showNews", "()V");
 			AndroidJNI.CallStaticVoidMethod(clazz, methodId, new jvalue[0]);
@@ -50,6 +54,7 @@ namespace AndroidPlugin {
 
 		public static void sendAppOfTheDay() {
 			AndroidJNI.AttachCurrentThread();
+			using var frame = AndroidJNIUtils.PushLocalFrame();
 			IntPtr clazz = AndroidJNI.FindClass (CN);
 			IntPtr methodId = AndroidJNI.GetStaticMethodID(clazz, "sendAppOfTheDay", "()V");
 			AndroidJNI.CallStaticVoidMethod(clazz, methodId, new jvalue[0]);
@@ -57,6 +62,7 @@ namespace AndroidPlugin {
 		
 		public static void logAppOfDayClick(string idstr) {
 			AndroidJNI.AttachCurrentThread();
+			using var frame = AndroidJNIUtils.PushLocalFrame();
 			IntPtr clazz = AndroidJNI.FindClass (CN);
 			// The signature takes a single String, so exactly one argument is passed.
 			IntPtr methodId = AndroidJNI.GetStaticMethodID(clazz, "logAppOfDayClick", "(Ljava/lang/String;)V");
@@ -68,6 +74,7 @@ namespace AndroidPlugin {
 		[System.Obsolete("Use native code instead")]
 		public static void showAsk4Rate() {
 			AndroidJNI.AttachCurrentThread();
+			using var frame = AndroidJNIUtils.PushLocalFrame();
 			IntPtr clazz = AndroidJNI.FindClass (CN);
 			IntPtr methodId = AndroidJNI.GetStaticMethodID(clazz, "showAsk4Rate", "()V");
 			AndroidJNI.CallStaticVoidMethod(clazz, methodId, new jvalue[0]);
@@ -76,6 +83,7 @@ namespace AndroidPlugin {
 		[System.Obsolete("Use native code instead")]
 		public static void startAsk4Rate() {
 			AndroidJNI.AttachCurrentThread();
+			using var frame = AndroidJNIUtils.PushLocalFrame();
 			IntPtr clazz = AndroidJNI.FindClass (CN);
 			IntPtr methodId = AndroidJNI.GetStaticMethodID(clazz, "startAsk4Rate", "()V");
 			AndroidJNI.CallStaticVoidMethod(clazz, methodId, new jvalue[0]);

@@ -17,9 +17,14 @@ namespace UnityEngine
 
 	public static class AndroidJNI
 	{
-		// Class and member ids are interned (stable, as in JNI); strings and arrays are local references.
+		// Member ids are interned (stable, as in JNI); classes, strings, arrays and object fields are
+		// local references. The scripts' thread never returns to Java, so its local reference table
+		// only empties by DeleteLocalRef and PopLocalFrame; like the device's, it holds 512 at most.
 		static readonly Dictionary<IntPtr, object> handles = new Dictionary<IntPtr, object>();
 		static readonly Dictionary<string, IntPtr> interned = new Dictionary<string, IntPtr>();
+		static readonly List<IntPtr> locals = new List<IntPtr>();
+		static readonly Stack<int> frames = new Stack<int>();
+		const int LocalCapacity = 512;
 		static long next = 0x1000;
 
 		sealed class ClassRef { public string name; }
@@ -46,6 +51,45 @@ namespace UnityEngine
 			}
 		}
 
+		static IntPtr Local(object o)
+		{
+			lock (handles) {
+				if (locals.Count >= LocalCapacity)
+					throw new InvalidOperationException("JNI ERROR (app bug): local reference table overflow (max=" + LocalCapacity + ")");
+				IntPtr h = Add(o);
+				locals.Add(h);
+				return h;
+			}
+		}
+
+		public static void DeleteLocalRef(IntPtr obj)
+		{
+			lock (handles) {
+				if (locals.Remove(obj))
+					handles.Remove(obj);
+			}
+		}
+
+		public static int PushLocalFrame(int capacity)
+		{
+			lock (handles) frames.Push(locals.Count);
+			return 0;
+		}
+
+		/// <summary>Frees every local reference made since the matching push; result lives on as a new one.</summary>
+		public static IntPtr PopLocalFrame(IntPtr result)
+		{
+			object kept = Get(result);
+			lock (handles) {
+				int mark = frames.Pop();
+				while (locals.Count > mark) {
+					handles.Remove(locals[locals.Count - 1]);
+					locals.RemoveAt(locals.Count - 1);
+				}
+			}
+			return ToJava(kept);
+		}
+
 		static object Get(IntPtr h)
 		{
 			if (h == IntPtr.Zero) return null;
@@ -57,7 +101,7 @@ namespace UnityEngine
 		public static IntPtr FindClass(string name)
 		{
 			JavaVM.Class(name);
-			return Intern("class:" + name, () => new ClassRef { name = name });
+			return Local(new ClassRef { name = name });
 		}
 
 		public static IntPtr GetStaticMethodID(IntPtr clazz, string name, string sig)
@@ -88,7 +132,7 @@ namespace UnityEngine
 		{
 			object[] array = new object[size];
 			for (int i = 0; i < size; i++) array[i] = Get(obj);
-			return Add(array);
+			return Local(array);
 		}
 
 		public static void SetObjectArrayElement(IntPtr array, int index, IntPtr obj)
@@ -106,7 +150,7 @@ namespace UnityEngine
 
 		public static string CallStaticStringMethod(IntPtr clazz, IntPtr methodID, jvalue[] args) { return (string)Call(methodID, args); }
 
-		static IntPtr ToJava(object o) { return o == null ? IntPtr.Zero : Add(o); }
+		static IntPtr ToJava(object o) { return o == null ? IntPtr.Zero : Local(o); }
 
 		static object Call(IntPtr methodID, jvalue[] args)
 		{

@@ -27,7 +27,6 @@ namespace UnityEngine
 
 		// A key pressed through EngineHost.PressKey is down, and held, for one frame.
 		public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
-		public static bool GetKey(KeyCode key) => s_Down.Contains(key);
 	}
 
 	public static class Screen
