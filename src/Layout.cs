@@ -1,10 +1,14 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
 public class Layout
 {
 	public class Lock
 	{
 		public int count;
 
-		public global::System.Int32[] file;
+		public int[] file;
 	}
 
 	public class Coord
@@ -17,62 +21,62 @@ public class Layout
 
 		public float z;
 
-		public global::Layout.Lock[] d;
+		public Lock[] d;
 	}
-	public global::System.String name;
+	public string name;
 
-	public global::Layout.Coord[] coords;
+	public Coord[] coords;
 
-	public Layout(global::System.String name)
+	public Layout(string name)
 	{
 		this.name = name;
 	}
 
-	private global::System.Int32 bytesArrayToInt(byte[] array)
+	private int bytesArrayToInt(byte[] bytes)
 	{
-		global::System.Int32 num = 0;
-		for (global::System.Int32 i = 0; i < 2; i++)
+		int value = 0;
+		for (int i = 0; i < 2; i++)
 		{
 			// Two bytes as a big-endian unsigned value from 0 to 65535, e.g. {0x01, 0x02} gives
 			// 258.
-			global::System.Int32 shift = (1 - i) * 8;
-			num += (array[i] & 0xFF) << shift;
+			int shift = (1 - i) * 8;
+			value += (bytes[i] & 0xFF) << shift;
 		}
-		return num;
+		return value;
 	}
 
 	public void load()
 	{
-		global::UnityEngine.TextAsset textAsset = (global::UnityEngine.TextAsset)global::UnityEngine.Resources.Load(name);
-		global::System.IO.Stream stream = new global::System.IO.MemoryStream(textAsset.bytes);
-		global::System.IO.BinaryReader binaryReader = new global::System.IO.BinaryReader(stream);
-		global::System.UInt16 num = Endian.SwapUInt16(binaryReader.ReadUInt16());
+		TextAsset textAsset = (TextAsset)Resources.Load(name);
+		Stream stream = new MemoryStream(textAsset.bytes);
+		BinaryReader binaryReader = new BinaryReader(stream);
+		ushort firstBlockSize = Endian.SwapUInt16(binaryReader.ReadUInt16());
 		// Skips a block whose byte length is the big-endian UInt16 just read. The next block is
 		// skipped the same way using a UInt32 length.
-		stream.Seek(num, global::System.IO.SeekOrigin.Current);
-		global::System.UInt32 num2 = Endian.SwapUInt32(binaryReader.ReadUInt32());
-		stream.Seek(num2, global::System.IO.SeekOrigin.Current);
-		global::System.Int32 num3 = (coords = new global::Layout.Coord[bytesArrayToInt(binaryReader.ReadBytes(2))]).Length;
-		for (global::System.Int32 i = 0; i < num3; i++)
+		stream.Seek(firstBlockSize, SeekOrigin.Current);
+		uint secondBlockSize = Endian.SwapUInt32(binaryReader.ReadUInt32());
+		stream.Seek(secondBlockSize, SeekOrigin.Current);
+		int coordCount = (coords = new Coord[bytesArrayToInt(binaryReader.ReadBytes(2))]).Length;
+		for (int i = 0; i < coordCount; i++)
 		{
-			global::System.Int32 num4 = Endian.SwapInt16(binaryReader.ReadInt16());
-			global::System.Int32 num5 = Endian.SwapInt16(binaryReader.ReadInt16());
-			global::System.Int32 num6 = Endian.SwapInt16(binaryReader.ReadInt16());
-			Coord coord = (coords[i] = new global::Layout.Coord());
+			int gridX = Endian.SwapInt16(binaryReader.ReadInt16());
+			int gridY = Endian.SwapInt16(binaryReader.ReadInt16());
+			int layer = Endian.SwapInt16(binaryReader.ReadInt16());
+			Coord coord = (coords[i] = new Coord());
 			coord.i = i;
-			// num6 is the stack layer. Each layer shifts by 6 grid units right and 6 up, and moves
+			// layer is the stack layer. Each layer shifts by 6 grid units right and 6 up, and moves
 			// 5 towards the camera. For example, x=2 on layer 1 gives (2+6)*1.725 = 13.8.
-			coord.x = (num4 + num6 * 6) * 1.725f;
-			coord.y = (num5 - num6 * 6) * 1.778f;
-			coord.z = -num6 * 5f;
-			coord.d = new global::Layout.Lock[6];
-			for (global::System.Int32 j = 0; j < 5; j++)
+			coord.x = (gridX + layer * 6) * 1.725f;
+			coord.y = (gridY - layer * 6) * 1.778f;
+			coord.z = -layer * 5f;
+			coord.d = new Lock[6];
+			for (int j = 0; j < 5; j++)
 			{
-				global::System.Int32 num7 = binaryReader.ReadByte();
-				coord.d[j] = new global::Layout.Lock();
-				coord.d[j].count = num7;
-				coord.d[j].file = new global::System.Int32[num7];
-				for (global::System.Int32 k = 0; k < num7; k++)
+				int lockCount = binaryReader.ReadByte();
+				coord.d[j] = new Lock();
+				coord.d[j].count = lockCount;
+				coord.d[j].file = new int[lockCount];
+				for (int k = 0; k < lockCount; k++)
 				{
 					coord.d[j].file[k] = bytesArrayToInt(binaryReader.ReadBytes(2));
 				}
@@ -84,32 +88,31 @@ public class Layout
 
 	public void Centering()
 	{
-		global::System.Collections.Generic.List<float> list = new global::System.Collections.Generic.List<float>();
-		global::System.Collections.Generic.List<float> list2 = new global::System.Collections.Generic.List<float>();
-		float num = 0f;
-		float num2 = 0f;
-		for (global::System.Int32 i = 0; i < coords.Length; i++)
+		List<float> xValues = new List<float>();
+		List<float> yValues = new List<float>();
+		float medianX = 0f;
+		float medianY = 0f;
+		for (int i = 0; i < coords.Length; i++)
 		{
-			if (!list.Contains(coords[i].x))
+			if (!xValues.Contains(coords[i].x))
 			{
-				list.Add(coords[i].x);
+				xValues.Add(coords[i].x);
 			}
-			if (!list2.Contains(coords[i].y))
+			if (!yValues.Contains(coords[i].y))
 			{
-				list2.Add(coords[i].y);
+				yValues.Add(coords[i].y);
 			}
 		}
-		list.Sort((float x1, float x2) => x1.CompareTo(x2));
-		list2.Sort((float y1, float y2) => y1.CompareTo(y2));
+		xValues.Sort((float x1, float x2) => x1.CompareTo(x2));
+		yValues.Sort((float y1, float y2) => y1.CompareTo(y2));
 		// The median of the distinct values, taking the lower middle one for an even count. This
 		// throws when coords is empty.
-		num = ((list.Count % 2 == 0) ? list[list.Count / 2 - 1] : list[list.Count / 2]);
-		num2 = ((list2.Count % 2 == 0) ? list2[list2.Count / 2 - 1] : list2[list2.Count / 2]);
-		Coord[] array = coords;
-		foreach (global::Layout.Coord coord in array)
+		medianX = ((xValues.Count % 2 == 0) ? xValues[xValues.Count / 2 - 1] : xValues[xValues.Count / 2]);
+		medianY = ((yValues.Count % 2 == 0) ? yValues[yValues.Count / 2 - 1] : yValues[yValues.Count / 2]);
+		foreach (Coord coord in coords)
 		{
-			coord.x -= num;
-			coord.y -= num2;
+			coord.x -= medianX;
+			coord.y -= medianY;
 			// The 89-unit shift applies only while RemoveAdd.val is false.
 			if (!GlobalVariables.instance.RemoveAdd.val)
 			{

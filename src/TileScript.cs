@@ -41,23 +41,23 @@ public class TileScript : MonoBehaviour
 	public void SetBackground()
 	{
 
-		int num = 0;
+		int spriteIndex = 0;
 		switch (GlobalVariables.instance.season.val)
 		{
 		case GlobalVariables.Season.Spring :
-			num = Random.Range(15,19);
+			spriteIndex = Random.Range(15,19);
 			break;
 		case GlobalVariables.Season.Summer :
-			num = Random.Range(5,9);
+			spriteIndex = Random.Range(5,9);
 			break;
 		case GlobalVariables.Season.Autumn :
-			num = Random.Range(0,4);
+			spriteIndex = Random.Range(0,4);
 			break;
 		case GlobalVariables.Season.Winter :
-			num = Random.Range(10,14);
+			spriteIndex = Random.Range(10,14);
 			break;
 		}
-		background.spriteName = background.atlas.spriteList[num].name;
+		background.spriteName = background.atlas.spriteList[spriteIndex].name;
 		}
 
 	public void unselectMe() {
@@ -168,11 +168,11 @@ public class TileScript : MonoBehaviour
 		set {_atlas=value; sprite.atlas = _atlas; changeTileset(_TileID);}
 	}
 
-	public void changeTileset(int num)
+	public void changeTileset(int tileID)
 	{
-			if(num<0) num = 0;
-			if(num>41) num = 41;
-			sprite.spriteName = _atlas.spriteList[num].name;
+			if(tileID<0) tileID = 0;
+			if(tileID>41) tileID = 41;
+			sprite.spriteName = _atlas.spriteList[tileID].name;
 	}
 
 	public int TileID {
