@@ -218,8 +218,8 @@ public class CloudManager : MonoBehaviour
 		dataStr += "|";
 		dataStr += GlobalVariables.instance.score.val;
 
-		byte[] array = Encoding.Unicode.GetBytes(dataStr);
-		AndroidPlugin.GameServices.AppState.update(0, array);
+		byte[] data = Encoding.Unicode.GetBytes(dataStr);
+		AndroidPlugin.GameServices.AppState.update(0, data);
 		string desc = TextManager.translate["app_name"] + ": " + TextManager.translate["res_nb_finished"] + " " + nbTablesFinished;
 
 		if(texturePromo != null)

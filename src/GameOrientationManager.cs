@@ -152,7 +152,7 @@ public class GameOrientationManager : MonoBehaviour {
 			background.UpdateAnchors();
 			
 			background.bottomAnchor.Set(0,0);
-			background.topAnchor.Set(0, (float)background.width);
+			background.topAnchor.Set(0, background.width);
 			background.UpdateAnchors();
 			background.updateAnchors = UIRect.AnchorUpdate.OnStart;
 		} else {
@@ -162,7 +162,7 @@ public class GameOrientationManager : MonoBehaviour {
 			background.UpdateAnchors();
 			
 			background.leftAnchor.Set(0,0);
-			background.rightAnchor.Set(0,(float)background.height);
+			background.rightAnchor.Set(0,background.height);
 			background.UpdateAnchors();
 			background.updateAnchors = UIRect.AnchorUpdate.OnStart;
 		}
@@ -273,7 +273,7 @@ public class GameOrientationManager : MonoBehaviour {
 						s.gameObject.GetComponent<TweenAnchor>().to[0] = s.topAnchor.absolute;
 						s.gameObject.GetComponent<TweenAnchor>().to[1] = s.bottomAnchor.absolute;
 						s.gameObject.GetComponent<TweenAnchor>().setDif();
-						s.gameObject.transform.localPosition = new Vector3((float)fromPos[0], (float)fromPos[1]);
+						s.gameObject.transform.localPosition = new Vector3(fromPos[0], fromPos[1]);
 					}
 				}
 			}
@@ -296,7 +296,7 @@ public class GameOrientationManager : MonoBehaviour {
 						s.gameObject.GetComponent<TweenAnchor>().to[0] = s.leftAnchor.absolute;
 						s.gameObject.GetComponent<TweenAnchor>().to[1] = s.rightAnchor.absolute;
 						s.gameObject.GetComponent<TweenAnchor>().setDif();
-						s.gameObject.transform.localPosition = new Vector3((float)fromPosPortrait[0], (float)fromPosPortrait[1]);
+						s.gameObject.transform.localPosition = new Vector3(fromPosPortrait[0], fromPosPortrait[1]);
 					}
 				}
 			}

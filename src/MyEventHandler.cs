@@ -15,7 +15,7 @@ public class MyEventHandler : EventHandler {
 	
 	public override void Zalrivia_AppOfTheDayReady(string key) {		
 		Debug.Log("------ APP READY");
-		((Behaviour)GameObject.Find("Home").GetComponent<MainHome>().appofdayFrame).enabled=true;
+		GameObject.Find("Home").GetComponent<MainHome>().appofdayFrame.enabled=true;
 		GameObject appod=GameObject.Find("NGUIButtonAppOfTheDayAndroid");
 		if(appod!=null)
 		{

@@ -134,15 +134,15 @@ public class zalrivia : MonoBehaviour {
 	public static bool isPackageNameInDevice (string pname) {
 		if (Application.platform == RuntimePlatform.Android) {
 			using var frame = AndroidPlugin.AndroidJNIUtils.PushLocalFrame();
-			IntPtr activity = AndroidJNI.FindClass("com/unity3d/player/UnityPlayer");
-			var jfieldID = AndroidJNI.GetStaticFieldID(activity, "currentActivity", "Landroid/app/Activity;");
-			var jResult = AndroidJNI.GetStaticObjectField(activity, jfieldID);
+			IntPtr unityPlayerClass = AndroidJNI.FindClass("com/unity3d/player/UnityPlayer");
+			var jfieldID = AndroidJNI.GetStaticFieldID(unityPlayerClass, "currentActivity", "Landroid/app/Activity;");
+			var currentActivity = AndroidJNI.GetStaticObjectField(unityPlayerClass, jfieldID);
 			IntPtr classID = AndroidJNI.FindClass("com/renrivan/mmusiaunity/Plugin");
 			IntPtr methodID = AndroidJNI.GetStaticMethodID(classID, "packages", "(Landroid/content/Context;Ljava/lang/String;)Z");		
 			jvalue[] jParams = new jvalue[2];
 			jParams[0] = new jvalue();
 			jParams[1] = new jvalue();
-			jParams[0].l = jResult;
+			jParams[0].l = currentActivity;
 			jParams[1].l = AndroidJNI.NewStringUTF(pname);			
 			return AndroidJNI.CallStaticBooleanMethod(classID, methodID, jParams);
 		}

@@ -19,7 +19,7 @@ namespace AndroidPlugin {
 		/// <summary>
 		/// Reads one byte; any non-zero value is true.
 		/// </summary>
-		public bool ReadBoolean() { return (bool)(ReadByte()!=0); }
+		public bool ReadBoolean() { return ReadByte()!=0; }
 
 		public int Read() { return ReadByte(); }
 		
