@@ -111,10 +111,10 @@ public class MainHome : MonoBehaviour
             if (GlobalVariables.instance.lastShowAskLaunch.val >= 9)
             {
                 GlobalVariables.instance.lastShowAskLaunch.val = 0;
-                GameObject obj = Instantiate(GlobalVariables.instance.askPrefab) as GameObject;
-                obj.transform.parent = HomeUI.transform;
-                obj.transform.localPosition = Vector3.zero;
-                obj.transform.localScale = new Vector3(1, 1, 1);
+                GameObject askPopup = Instantiate(GlobalVariables.instance.askPrefab) as GameObject;
+                askPopup.transform.parent = HomeUI.transform;
+                askPopup.transform.localPosition = Vector3.zero;
+                askPopup.transform.localScale = new Vector3(1, 1, 1);
             }
             else if (!GlobalVariables.instance.askSet)
                 GlobalVariables.instance.lastShowAskLaunch.val++;
@@ -675,12 +675,12 @@ public class MainHome : MonoBehaviour
             StartCoroutine(checkButton(keep));
     }
 
-    private IEnumerator checkButton(bool k)
+    private IEnumerator checkButton(bool keep)
     {
         yield return new WaitForSeconds(0.1f);
         if (!PluginScript.Instance.isSignedIn())
         {
-            UpdateGoogleGameCenter(k);
+            UpdateGoogleGameCenter(keep);
             for (int i = 0; i < connectButtons.Length; i++)
             {
                 leaderboardButtons[i].transform.localScale = Vector3.one;
